@@ -1,0 +1,13 @@
+using UnityEngine;
+
+/// <summary>
+/// Combat contract; attack power is given as separate minimum and maximum values.
+/// </summary>
+public interface IAttackable {
+    void Attack();
+    int GetMaxAttackPower();
+    int GetMinAttackPower();
+    void DamageAfterMath(CombatEntity cmb, int dmg);
+    int GetDefense();
+    void ChooseAttack(Transform other);
+}
