@@ -86,6 +86,7 @@ public class NewCraftingStation : MonoBehaviour {
 
         categoryGrid = CSM.categoryGrid;
         categoryObject = CSM.categoryObject;
+        GetComponent<Interactable>().actions.Add(new Action(actionName, actor => OpenUI(), 20));
     }
 
     //InstantiateCraftElements - Instaniate the Buttons within the UI,

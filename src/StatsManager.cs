@@ -315,7 +315,7 @@ public class StatsManager : MonoBehaviour
                 // An item with several matching Combat requirements is added once per match.
                 foreach (Equipment.EquipmentRequirement requirement in equipment.requirements)
                 {
-                    if (requirement.type == Equipment.EquipmentRequirementType.Combat && requirement.level == level)
+                    if (requirement.type == Skill.Type.Attack && requirement.level == level)
                     {
                         unlocks.Add(equipment.GetTitle());
                     }

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+/// <summary>
+/// On the camera; Player.Start hands it the player object.
+/// </summary>
+public class Zoom : MonoBehaviour
+{
+    public GameObject player;
+}

@@ -1,0 +1,118 @@
+// Stand-in for Unity (UnityEngine): not the real engine. Renderers, sprites, textures, materials, animators, layers and colour strings; nothing is drawn, the state is kept.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    /// <summary>A blank placeholder image; bounds.size is 1x1 unless the host sets it.</summary>
+    public class Sprite : Object
+    {
+        public Bounds bounds = new Bounds(Vector3.zero, new Vector3(1, 1, 0));
+    }
+
+    public class Texture : Object { }
+    public class Texture2D : Texture { }
+
+    public class Material : Object
+    {
+        public Color color = Color.white;
+        readonly Dictionary<string, Color> colors = new Dictionary<string, Color>();
+        public Material() { }
+        public Material(Material source) { name = source.name; color = source.color; foreach (var kv in source.colors) colors[kv.Key] = kv.Value; }
+        /// <summary>"_Color" is the main colour (<see cref="color"/>); other names are kept apart.</summary>
+        public void SetColor(string property, Color value) { if (property == "_Color") color = value; else colors[property] = value; }
+        public Color GetColor(string property) => property == "_Color" ? color : colors.TryGetValue(property, out Color c) ? c : Color.clear;
+    }
+
+    public class Renderer : Component
+    {
+        /// <summary>The material shared with clones and the original; null means a default white one.</summary>
+        public Material sharedMaterial;
+        [NonSerialized] Material own;
+        /// <summary>This renderer's own copy of the shared material, made on first use.</summary>
+        public Material material
+        {
+            get => own ??= sharedMaterial != null ? new Material(sharedMaterial) : new Material();
+            set => own = value;
+        }
+        /// <summary>World box of what is drawn, or null when nothing is.</summary>
+        internal virtual Bounds? DrawnBounds => null;
+        /// <summary>Whether something is drawn inside the main camera's view.</summary>
+        public bool isVisible
+        {
+            get
+            {
+                Camera cam = Camera.main;
+                Bounds? b = DrawnBounds;
+                return cam != null && b.HasValue && gameObject.activeInHierarchy && cam.Sees(b.Value);
+            }
+        }
+    }
+
+    public class SpriteRenderer : Renderer
+    {
+        public Sprite sprite;
+        public Color color = Color.white;
+        public bool flipX;
+        public string sortingLayerName = "Default";
+        public int sortingOrder;
+        internal override Bounds? DrawnBounds
+        {
+            get
+            {
+                if (sprite == null) return null;
+                Vector3 s = Vector3.Scale(sprite.bounds.size, transform.lossyScale);
+                return new Bounds(transform.position, new Vector3(Math.Abs(s.x), Math.Abs(s.y), 0));
+            }
+        }
+    }
+
+    /// <summary>Remembers the triggers set (in order) and the bool and float parameters.</summary>
+    public class Animator : Behaviour
+    {
+        [NonSerialized] public List<string> triggers = new List<string>();
+        [NonSerialized] readonly Dictionary<string, bool> bools = new Dictionary<string, bool>();
+        [NonSerialized] readonly Dictionary<string, float> floats = new Dictionary<string, float>();
+        public void SetTrigger(string name) => triggers.Add(name);
+        public void SetBool(string name, bool value) => bools[name] = value;
+        public bool GetBool(string name) => bools.TryGetValue(name, out bool v) && v;
+        public void SetFloat(string name, float value) => floats[name] = value;
+        public float GetFloat(string name) => floats.TryGetValue(name, out float v) ? v : 0;
+    }
+
+    public class Animation : Behaviour { }
+
+    public struct LayerMask
+    {
+        static readonly List<string> layers = new List<string> { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI", "", "" };
+        /// <summary>Unity's built-in layers; any other name gets the next free user layer (8 on), -1 past 31.</summary>
+        public static int NameToLayer(string name)
+        {
+            if (string.IsNullOrEmpty(name)) return -1;
+            int i = layers.IndexOf(name);
+            if (i >= 0) return i;
+            if (layers.Count > 31) return -1;
+            layers.Add(name);
+            return layers.Count - 1;
+        }
+    }
+
+    public static class ColorUtility
+    {
+        /// <summary>"RRGGBB" in upper-case hex.</summary>
+        public static string ToHtmlStringRGB(Color c) { Color32 b = c; return $"{b.r:X2}{b.g:X2}{b.b:X2}"; }
+
+        /// <summary>Reads "#RGB", "#RGBA", "#RRGGBB" or "#RRGGBBAA".</summary>
+        public static bool TryParseHtmlString(string s, out Color color)
+        {
+            color = Color.black;
+            if (s == null || s.Length < 4 || s[0] != '#') return false;
+            string h = s.Substring(1);
+            if (h.Length == 3 || h.Length == 4) { string d = ""; foreach (char ch in h) d += new string(ch, 2); h = d; }
+            if (h.Length == 6) h += "FF";
+            if (h.Length != 8 || !uint.TryParse(h, System.Globalization.NumberStyles.HexNumber, null, out uint v)) return false;
+            color = new Color32((byte)(v >> 24), (byte)(v >> 16), (byte)(v >> 8), (byte)v);
+            return true;
+        }
+    }
+}
