@@ -17,6 +17,7 @@ public class CombatEntity : MonoBehaviour
 
     Transform opponent;
     bool fighting;
+    bool resumeWander; // A wandering creature stands its ground while it fights.
     Vector2 walkTarget; // Where the fight last sent the feet; any other target means walking off.
     float normalRechargeTime;
     EarthMovement movement;
@@ -102,8 +103,7 @@ public class CombatEntity : MonoBehaviour
     IEnumerator FightRounds()
     {
         fighting = true;
-        // A wandering creature stands its ground while it fights.
-        bool wandered = npc != null && npc.wander;
+        resumeWander = npc != null && npc.wander;
         if (npc != null)
         {
             npc.wander = false;
@@ -174,11 +174,25 @@ public class CombatEntity : MonoBehaviour
             yield return null;
         }
 
+        EndFight();
+    }
+
+    /// <summary>
+    /// Also when deactivated, which stops the fight's coroutine.
+    /// </summary>
+    void OnDisable()
+    {
+        EndFight();
+    }
+
+    void EndFight()
+    {
         fighting = false;
         opponent = null;
-        if (wandered)
+        if (resumeWander)
         {
             npc.wander = true;
+            resumeWander = false;
         }
     }
 

@@ -59,11 +59,19 @@ namespace UnityEngine
             if (type == typeof(Transform)) return transformField;
             if (WantsRect(type) && !(transformField is RectTransform)) ReplaceTransform(new RectTransform());
             if (type == typeof(RectTransform)) return transformField;
-            var c = (Component)Activator.CreateInstance(type, true);
+            var c = (Component)(type.GetConstructor(System.Type.EmptyTypes) != null ? Activator.CreateInstance(type, true) : NewWithDefaults(type));
             c.gameObjectField = this;
             components.Add(c);
             if (activeInHierarchy) Engine.Activate(c);
             return c;
+        }
+
+        /// <summary>A component whose class has only constructors with parameters (QuestTask) is made with default arguments, its fields set afterwards.</summary>
+        static object NewWithDefaults(Type type)
+        {
+            var ctor = type.GetConstructors()[0];
+            var args = Array.ConvertAll(ctor.GetParameters(), p => p.ParameterType.IsValueType ? Activator.CreateInstance(p.ParameterType) : null);
+            return ctor.Invoke(args);
         }
 
         /// <summary>UI components (the stand-in's UnityEngine.UI ones, Canvas, CanvasGroup, and classes built on them) live on a RectTransform, as in Unity.</summary>

@@ -16,12 +16,10 @@ namespace UnityEngine
     public class Material : Object
     {
         public Color color = Color.white;
-        readonly Dictionary<string, Color> colors = new Dictionary<string, Color>();
         public Material() { }
-        public Material(Material source) { name = source.name; color = source.color; foreach (var kv in source.colors) colors[kv.Key] = kv.Value; }
-        /// <summary>"_Color" is the main colour (<see cref="color"/>); other names are kept apart.</summary>
-        public void SetColor(string property, Color value) { if (property == "_Color") color = value; else colors[property] = value; }
-        public Color GetColor(string property) => property == "_Color" ? color : colors.TryGetValue(property, out Color c) ? c : Color.clear;
+        public Material(Material source) { name = source.name; color = source.color; }
+        /// <summary>Only the main colour "_Color" (<see cref="color"/>) is modelled; other names are ignored.</summary>
+        public void SetColor(string property, Color value) { if (property == "_Color") color = value; }
     }
 
     public class Renderer : Component
