@@ -67,6 +67,10 @@ public class ExampleGame
         {
             return "error: " + e.Message + "\n";
         }
+        catch (System.Exception e)
+        {
+            return "error: " + words[0] + " failed: " + e.GetType().Name + ": " + e.Message + "\n";
+        }
     }
 
     class CommandError : System.Exception
@@ -114,7 +118,7 @@ public class ExampleGame
         Press(KeyCode.Mouse0 + button, 0);
     }
 
-    SlotPanel PlayerSlots() => Player.GetComponent<Inventory>().slotPanelScript;
+    static SlotPanel PlayerSlots() => Player.GetComponent<Inventory>().slotPanelScript;
 
     static SlotPanel PanelSlots(string name)
     {
@@ -144,7 +148,7 @@ public class ExampleGame
         Press(KeyCode.Mouse0 + button, 0);
     }
 
-    void Drag(int from, GameObject to)
+    static void Drag(int from, GameObject to)
     {
         GameObject source = SlotObject(PlayerSlots(), from);
         if (to != null) Input.SetMousePosition(PlayerSlots().transform.position);
@@ -199,12 +203,10 @@ public class ExampleGame
         }
         if (value != null)
         {
-            if (!float.TryParse(value, NumberStyles.Float, CultureInfo.InvariantCulture, out float number) && target.GetComponent<InputField>() == null)
-                throw new CommandError("'" + value + "' is not a value for " + target.name);
             EventSystem.PointerEnter(target);
-            if (target.GetComponent<Slider>() is Slider slider) slider.value = number;
+            if (target.GetComponent<Slider>() is Slider slider && float.TryParse(value, NumberStyles.Float, CultureInfo.InvariantCulture, out float number)) slider.value = number;
             else if (target.GetComponent<InputField>() is InputField field) field.text = value;
-            else throw new CommandError(target.name + " takes no value");
+            else throw new CommandError("'" + value + "' is not a value for " + target.name);
         }
         else EventSystem.PointerClick(target);
         Engine.RunFrames(2);

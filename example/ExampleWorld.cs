@@ -293,12 +293,13 @@ public static class ExampleWorld
         return go;
     }
 
-    static Resource Gatherable(GameObject go, string skill, string action, Equipment.ResourceCollecting tool, string toolName, string verb, int level, int health, int exp, string drop)
+    /// <summary>A regrowing resource of that skill, needing the tool of the same name (Mining, Woodcutting, Fishing).</summary>
+    static Resource Gatherable(GameObject go, string skill, string action, string toolName, string verb, int level, int health, int exp, string drop)
     {
         Resource resource = go.AddComponent<Resource>();
         resource.skillName = skill;
         resource.actionName = action;
-        resource.resourceType = tool;
+        resource.resourceType = (Equipment.ResourceCollecting)System.Enum.Parse(typeof(Equipment.ResourceCollecting), skill);
         resource.bonusType = (Bonus)System.Enum.Parse(typeof(Bonus), skill);
         resource.requireItem = true;
         resource.requireItemName = toolName;
@@ -555,19 +556,19 @@ public static class ExampleWorld
         Place(bushPrefab, world, -3, -2).GetComponent<Entity>().initiallyOnScene = true;
 
         GameObject copper = Thing("Copper rock", prefabs, 0, 0, 101);
-        Gatherable(copper, "Mining", "Mine", Equipment.ResourceCollecting.Mining, "pickaxe", "mine this rock", 1, 6, 20, "Copper ore");
+        Gatherable(copper, "Mining", "Mine", "pickaxe", "mine this rock", 1, 6, 20, "Copper ore");
         PlaceResource(copper, "Ores", world, -5, -2);
         GameObject iron = Thing("Iron rock", prefabs, 0, 0, 102);
-        Gatherable(iron, "Mining", "Mine", Equipment.ResourceCollecting.Mining, "pickaxe", "mine this rock", 10, 8, 50, "Iron ore");
+        Gatherable(iron, "Mining", "Mine", "pickaxe", "mine this rock", 10, 8, 50, "Iron ore");
         PlaceResource(iron, "Ores", world, -7, -2);
         GameObject fishing = Thing("Fishing spot", prefabs, 0, 0, 103, 1.5f);
-        Resource fish = Gatherable(fishing, "Fishing", "Fish", Equipment.ResourceCollecting.Fishing, "fishing rod", "fish here", 1, 3, 20, "Raw fish");
+        Resource fish = Gatherable(fishing, "Fishing", "Fish", "fishing rod", "fish here", 1, 3, 20, "Raw fish");
         fish.bait = ItemPrefab("Fishing bait");
         fish.directlyToInventory = true;
         fish.regenTime = 5;
         PlaceResource(fishing, "Fishing", world, -9, -2);
         GameObject treePrefab = Thing("Tree", prefabs, 0, 0, 100, 1.5f);
-        Gatherable(treePrefab, "Woodcutting", "Cut", Equipment.ResourceCollecting.Woodcutting, "stone club", "cut this tree", 1, 12, 25, "Logs").regenTime = 15;
+        Gatherable(treePrefab, "Woodcutting", "Cut", "stone club", "cut this tree", 1, 12, 25, "Logs").regenTime = 15;
         treePrefab.AddComponent<ResourceTree>();
         ResourceTree tree = PlaceResource(treePrefab, "Trees", world, 2, -3).GetComponent<ResourceTree>();
         Place(treePrefab, world, 4, -3);
@@ -709,7 +710,7 @@ public static class ExampleWorld
         scripts.AddComponent<EntityManager>().entitiesTransform = World.GetEntityTransform();
         scripts.AddComponent<ProgressManager>().sceneKey = SceneName;
         scripts.AddComponent<TeleportManager>();
-        SoundBank soundBank = scripts.AddComponent<SoundBank>();
+        scripts.AddComponent<SoundBank>();
         MinimapManager minimap = scripts.AddComponent<MinimapManager>();
         minimap.droppedItemIcon = NewSprite("Dropped item icon");
         minimap.resourceIcon = NewSprite("Resource icon");
