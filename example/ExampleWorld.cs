@@ -553,7 +553,7 @@ public static class ExampleWorld
         berries.emptySprite = NewSprite("Bush (empty)");
         bushPrefab.AddComponent<Entity>().identifier = 2;
         Resources.Register("Prefabs/Entities/Bush", bushPrefab);
-        Place(bushPrefab, world, -3, -2).GetComponent<Entity>().initiallyOnScene = true;
+        Go("Bush spawner", world, -3, -2).AddComponent<EntitySpawner>().entity = bushPrefab; // an entity the save restores
 
         GameObject copper = Thing("Copper rock", prefabs, 0, 0, 101);
         Gatherable(copper, "Mining", "Mine", "pickaxe", "mine this rock", 1, 6, 20, "Copper ore");
@@ -749,7 +749,7 @@ public static class ExampleWorld
         TutorialManager tutorial = scripts.AddComponent<TutorialManager>();
         GameObject hint = TextPrefab("Hint", "Text");
         Icon(T(hint), "Image");
-        UI("Button", T(hint)).AddComponent<Button>();
+        UI("Button", T(hint)).AddComponent<Button>().onClick.AddPersistentListener(tutorial, nameof(TutorialManager.HideHintNow), hint); // OK: wired as in the scene, so each hint's clone closes itself
         tutorial.hint = hint;
         foreach (string image in new[] { "rightClickImage", "inventoryImage", "statsImage", "questImage" }) Set(tutorial, image, NewSprite(image));
         tutorial.firstQuestTask = pick.transform;

@@ -268,7 +268,7 @@ public class ProgressManager : MonoBehaviour
 
         // This format string must stay identical to the one Load passes to ParseExact, or loading
         // throws.
-        SaveString("teleport_timer_real", GameObject.Find("GAME_SCRIPTS").GetComponent<TeleportManager>().timeStamp.ToString("MM/dd/yyyy hh:mm:ss.fff"));
+        SaveString("teleport_timer_real", GameObject.Find("GAME_SCRIPTS").GetComponent<TeleportManager>().timeStamp.ToString("MM/dd/yyyy HH:mm:ss.fff"));
 
         // Equipped
         int index = 0;
@@ -429,6 +429,7 @@ public class ProgressManager : MonoBehaviour
             Debug.Log("Loading ghetto solution");
             SceneManager.LoadScene(sceneName);
         }
+        LoadSceneEntities(player);
         playerHealth.SetCurrentHealth(LoadInt("player_health"));
         // The cast truncates toward zero. For example, 3.7 becomes 3 and -2.5 becomes -2.
         int posX = (int)LoadFloat("player_x");
@@ -521,7 +522,7 @@ public class ProgressManager : MonoBehaviour
         }
 
         // Teleport timestamp
-        string format = "MM/dd/yyyy hh:mm:ss.fff";
+        string format = "MM/dd/yyyy HH:mm:ss.fff";
         // Throws if the stored string is missing or not in this exact format.
         GameObject.Find("GAME_SCRIPTS").GetComponent<TeleportManager>().timeStamp = DateTime.ParseExact(LoadString("teleport_timer_real"), format, System.Globalization.CultureInfo.InvariantCulture);
     }

@@ -17,6 +17,13 @@ public class SceneSwitcherManager : MonoBehaviour
         FindObjectOfType<ProgressManager>().Save();
         SceneManager.LoadScene(sceneName);
         Singleplayer.GetPlayer().GetComponent<Actor>().busy = false;
+        // Teleporting home lands at the loaded scene's HOME.
+        TeleportManager teleport = FindObjectOfType<TeleportManager>();
+        if (teleport.teleportingHome)
+        {
+            teleport.teleportingHome = false;
+            teleport.TriggerTeleport();
+        }
     }
 
     public void TeleportBlackActivate()

@@ -11,7 +11,7 @@ public class StrengthEffect : Effect
 
 	public override void Deactivate(Actor actor)
 	{
-		actor.GetComponent<CombatEntity>().attackRechargeTime *= 3f/4;
-		actor.GetComponent<Living>().resourceGatheringSpeed *= 4f/3;
+		actor.GetComponent<CombatEntity>().attackRechargeTime *= 2;
+		actor.GetComponent<Living>().resourceGatheringSpeed *= 1f/2;
 	}
 }

@@ -63,13 +63,14 @@ public class bush : MonoBehaviour {
     }
 
     /// <summary>
-    /// Pickability and sprite come from secondsLeftToHarvest alone: zero shows empty, any other
-    /// value shows full.
+    /// Pickability and sprite come from secondsLeftToHarvest alone: zero shows full, any other
+    /// value shows empty and regrows.
     /// </summary>
     public void UpdateBush() {
-        if (secondsLeftToHarvest == 0) {
+        if (secondsLeftToHarvest != 0) {
             canBePicked = false;
             GetComponent<SpriteRenderer>().sprite = emptySprite;
+            StartCoroutine(Regrow());
         } else {
             canBePicked = true;
             GetComponent<SpriteRenderer>().sprite = contentSprite;

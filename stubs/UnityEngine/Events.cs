@@ -8,19 +8,29 @@ namespace UnityEngine.Events
     public delegate void UnityAction<T0>(T0 arg0);
 
     // Listeners added at run time are not serialized, so a clone made by Instantiate starts with none (as in Unity).
+    // Listeners wired in the scene (Unity's Inspector list, added by the host) are serialized: a clone keeps them,
+    // aimed at the clone's own objects where they pointed into the cloned tree.
     [Serializable]
     public class UnityEvent
     {
         [NonSerialized] List<UnityAction> list;
         List<UnityAction> calls => list ??= new List<UnityAction>();
+        [Serializable] class PersistentCall { public Object target; public string method; public Object argument; }
+        [SerializeField] List<PersistentCall> persistentCalls = new List<PersistentCall>();
 
         public void AddListener(UnityAction call) { calls.Add(call); }
         public void RemoveListener(UnityAction call) { calls.Remove(call); }
         public void RemoveAllListeners() { calls.Clear(); }
 
-        // Runs the listeners present when Invoke starts, in the order they were added.
+        /// <summary>Host side (the scene builder): wires target's public method, with an optional object argument.</summary>
+        public void AddPersistentListener(Object target, string method, Object argument = null) =>
+            persistentCalls.Add(new PersistentCall { target = target, method = method, argument = argument });
+
+        // Runs the scene-wired calls, then the listeners present when Invoke starts, in the order they were added.
         public void Invoke()
         {
+            foreach (PersistentCall p in persistentCalls.ToArray())
+                p.target.GetType().GetMethod(p.method).Invoke(p.target, p.argument is null ? null : new object[] { p.argument });
             foreach (UnityAction call in calls.ToArray()) call();
         }
     }
