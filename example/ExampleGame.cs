@@ -9,7 +9,7 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
 /// <summary>
-/// Plays Unity's part for the example: builds the world and turns typed commands (see HOWTOPLAY.md)
+/// Plays Unity's part for the example: builds the world and turns typed commands (see the README)
 /// into mouse, key and pointer input over the frames each action takes, and prints the screen.
 /// </summary>
 public class ExampleGame

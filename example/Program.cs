@@ -2,7 +2,7 @@ using System;
 
 /// <summary>
 /// The start: builds the example world, then reads commands from standard input, one a line, until
-/// it ends, and prints what each command shows (see HOWTOPLAY.md).
+/// it ends, and prints what each command shows (see the README).
 /// </summary>
 public static class Program
 {

@@ -9,7 +9,7 @@ using Xunit;
 /// </summary>
 public class InteractionJobTests : GameTest
 {
-    /// <summary>Items lie in rows at y = 3 and y = 4 (HOWTOPLAY.md); the first walk from the spawn takes longer.</summary>
+    /// <summary>Items lie in rows at y = 3 and y = 4 (the README); the first walk from the spawn takes longer.</summary>
     static string[] Take(params (int x, int y)[] spots) =>
         spots.SelectMany((s, i) => new[] { $"click {s.x} {s.y}", i == 0 ? "wait 2" : "wait 0.5" }).ToArray();
 
