@@ -10,12 +10,6 @@ public class EffectAbilities : MonoBehaviour
 
     private Actor actor;
 
-    void Awake()
-    {
-        // Effects are never carried over from a prefab's copy.
-        activeEffects = new List<ActiveEffect>();
-    }
-
     void Start()
     {
         actor = GetComponent<Actor>();

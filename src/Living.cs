@@ -25,12 +25,6 @@ public class Living : MonoBehaviour
         equipment = GetComponent<PlayerEquipment>();
     }
 
-    private void Start()
-    {
-        // Again here, for a PlayerEquipment added after this component woke.
-        if (equipment == null) equipment = GetComponent<PlayerEquipment>();
-    }
-
     /// <summary>
     /// The feet when there is an EarthMovement, otherwise the root.
     /// </summary>

@@ -312,7 +312,7 @@ public class StatsManager : MonoBehaviour
             if (equipment != null)
             {
 
-                // An item with several matching Combat requirements is added once per match.
+                // An item with several matching Attack requirements is added once per match.
                 foreach (Equipment.EquipmentRequirement requirement in equipment.requirements)
                 {
                     if (requirement.type == Skill.Type.Attack && requirement.level == level)

@@ -16,16 +16,13 @@ namespace UnityEngine
         [NonSerialized] bool playing;
         /// <summary>Every clip this source played (Play and PlayOneShot), in order.</summary>
         [NonSerialized] public List<AudioClip> played = new List<AudioClip>();
-        /// <summary>Names of all clips played by any source since Engine.Reset, in order.</summary>
-        public static readonly List<string> log = new List<string>();
 
         public bool isPlaying => playing && clip != null;
         public void Play() { if (clip == null) return; playing = true; Record(clip); }
         public void Stop() => playing = false;
         public void PlayOneShot(AudioClip c) => PlayOneShot(c, 1);
         public void PlayOneShot(AudioClip c, float volumeScale) { if (c != null) Record(c); }
-        void Record(AudioClip c) { played.Add(c); log.Add(c.name); }
-        internal static void Reset() => log.Clear();
+        void Record(AudioClip c) => played.Add(c);
     }
 }
 

@@ -11,7 +11,6 @@ namespace UnityEngine
     /// centred on the camera and turned with it; screen y counts up from the bottom.</summary>
     public class Camera : Behaviour
     {
-        public bool orthographic = true;
         public float orthographicSize = 5;
         public float nearClipPlane = 0.3f;
 

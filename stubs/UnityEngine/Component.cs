@@ -18,15 +18,12 @@ namespace UnityEngine
             get => gameObjectField != null ? gameObjectField.name : base.name;
             set { if (gameObjectField != null) gameObjectField.name = value; else base.name = value; }
         }
-        public string tag { get => gameObjectField.tag; set => gameObjectField.tag = value; }
+        public string tag => gameObjectField.tag;
         public bool CompareTag(string t) => gameObjectField.tag == t;
 
         public T GetComponent<T>() => gameObjectField.GetComponent<T>();
-        public Component GetComponent(Type type) => gameObjectField.GetComponent(type);
-        public T[] GetComponents<T>() => gameObjectField.GetComponents<T>();
         public T GetComponentInChildren<T>() => gameObjectField.GetComponentInChildren<T>();
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => gameObjectField.GetComponentsInChildren<T>(includeInactive);
-        public T GetComponentInParent<T>() => gameObjectField.GetComponentInParent<T>();
 
         /// <summary>Enabled for messages: Behaviours have a switch, other components are always on.</summary>
         internal virtual bool IsEnabled => true;
@@ -68,11 +65,6 @@ namespace UnityEngine
             Engine.coroutines.Add(co);
             co.Step();
             return co;
-        }
-        public void StopCoroutine(Coroutine routine) { routine?.Stop(); }
-        public void StopCoroutine(IEnumerator routine)
-        {
-            foreach (Coroutine co in coroutines.ToArray()) if (co.Runs(routine)) co.Stop();
         }
         public void StopAllCoroutines()
         {

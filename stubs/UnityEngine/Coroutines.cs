@@ -5,20 +5,18 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public class YieldInstruction { }
-
     /// <summary>Resumes the coroutine once this much game time has passed (in a later frame).</summary>
-    public sealed class WaitForSeconds : YieldInstruction
+    public sealed class WaitForSeconds
     {
         internal readonly float seconds;
         public WaitForSeconds(float seconds) { this.seconds = seconds; }
     }
 
     /// <summary>Resumes the coroutine at the end of the frame, after OnGUI.</summary>
-    public sealed class WaitForEndOfFrame : YieldInstruction { }
+    public sealed class WaitForEndOfFrame { }
 
     /// <summary>A running routine of a MonoBehaviour; nested routines are run on a stack.</summary>
-    public sealed class Coroutine : YieldInstruction
+    public sealed class Coroutine
     {
         internal enum Wait { NextFrame, Seconds, EndOfFrame, Routine }
 
@@ -33,7 +31,6 @@ namespace UnityEngine
         internal Coroutine(MonoBehaviour owner, IEnumerator routine) { this.owner = owner; stack.Push(routine); }
 
         bool Alive => !owner.destroyed && owner.gameObject.activeInHierarchy;
-        internal bool Runs(IEnumerator routine) => stack.Contains(routine);
 
         internal void Stop()
         {

@@ -17,11 +17,8 @@ namespace UnityEngine
         internal static readonly List<GameObject> objects = new List<GameObject>();
         internal static readonly List<Coroutine> coroutines = new List<Coroutine>();
         static readonly List<(Object obj, double due)> pendingDestroy = new List<(Object, double)>();
-        static readonly Dictionary<(Type, string, int), MethodInfo> messages = new Dictionary<(Type, string, int), MethodInfo>();
+        static readonly Dictionary<(Type, string), MethodInfo> messages = new Dictionary<(Type, string), MethodInfo>();
         static readonly HashSet<string> reported = new HashSet<string>();
-
-        /// <summary>Exceptions thrown by scripts' messages and coroutines (Unity logs them and goes on; so does this).</summary>
-        public static readonly List<Exception> Errors = new List<Exception>();
 
         /// <summary>Empties the world and the stand-in's static state (time, input, GUI, resources, scene, logs).</summary>
         public static void Reset()
@@ -32,8 +29,8 @@ namespace UnityEngine
                 foreach (Component c in go.components) c.destroyed = true;
             }
             foreach (Coroutine co in coroutines) co.done = true;
-            objects.Clear(); coroutines.Clear(); pendingDestroy.Clear(); Errors.Clear(); reported.Clear();
-            Time.Reset(); Input.Reset(); Resources.Reset(); AudioSource.Reset(); Application.Reset();
+            objects.Clear(); coroutines.Clear(); pendingDestroy.Clear(); reported.Clear();
+            Time.Reset(); Input.Reset(); Resources.Reset();
             SceneManagement.SceneManager.Reset();
             EventSystems.EventSystem.current = null;
             GUI.BeginFrame();
@@ -58,7 +55,7 @@ namespace UnityEngine
         /// <summary>Runs frames until <paramref name="seconds"/> of game time have passed.</summary>
         public static void RunSeconds(float seconds)
         {
-            int frames = (int)Math.Ceiling(seconds / (Time.deltaTime > 0 ? Time.deltaTime : 0.02f) - 1e-3);
+            int frames = (int)Math.Ceiling(seconds / Time.deltaTime - 1e-3);
             RunFrames(frames);
         }
 
@@ -66,9 +63,6 @@ namespace UnityEngine
         {
             for (int i = 0; i < frames; i++) Frame();
         }
-
-        /// <summary>Calls the method of that name (any access, most derived declaration, matching argument count) on c. False when it has none.</summary>
-        public static bool SendMessageTo(Component c, string method, params object[] args) => Call(c, method, args ?? new object[0]);
 
         // ---- lifecycle ----
         static bool IsLive(Component c) => !c.destroyed && c.IsEnabled && c.gameObject.activeInHierarchy;
@@ -177,34 +171,30 @@ namespace UnityEngine
         // ---- messages ----
         static bool IsCore(Type t) => t == typeof(object) || t == typeof(Object) || t == typeof(Component) || t == typeof(Behaviour) || t == typeof(MonoBehaviour);
 
-        static MethodInfo FindMessage(Type type, string name, int argc)
+        static MethodInfo FindMessage(Type type, string name)
         {
-            if (messages.TryGetValue((type, name, argc), out MethodInfo found)) return found;
+            if (messages.TryGetValue((type, name), out MethodInfo found)) return found;
             for (Type t = type; t != null && !IsCore(t) && found == null; t = t.BaseType)
                 foreach (MethodInfo m in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                    if (m.Name == name && !m.IsGenericMethodDefinition && m.GetParameters().Length == argc) { found = m; break; }
-            return messages[(type, name, argc)] = found;
+                    if (m.Name == name && !m.IsGenericMethodDefinition && m.GetParameters().Length == 0) { found = m; break; }
+            return messages[(type, name)] = found;
         }
 
-        static readonly object[] NoArgs = new object[0];
-        static bool Call(Component c, string name) => Call(c, name, NoArgs);
-        static bool Call(Component c, string name, object[] args)
+        static void Call(Component c, string name)
         {
-            MethodInfo m = FindMessage(c.GetType(), name, args.Length);
-            if (m == null) return false;
+            MethodInfo m = FindMessage(c.GetType(), name);
+            if (m == null) return;
             try
             {
-                object r = m.Invoke(c, BindingFlags.DoNotWrapExceptions, null, args, null);
+                object r = m.Invoke(c, BindingFlags.DoNotWrapExceptions, null, null, null);
                 if (r is IEnumerator routine && c is MonoBehaviour mb) mb.StartCoroutine(routine);
             }
             catch (Exception e) { Report(e, c, name); }
-            return true;
         }
 
-        /// <summary>Logs a script's exception to standard error (each distinct one once) and keeps it in Errors.</summary>
+        /// <summary>Logs a script's exception to standard error (each distinct one once); like Unity, the game goes on.</summary>
         internal static void Report(Exception e, Component c, string where)
         {
-            if (Errors.Count < 1000) Errors.Add(e);
             string key = c?.GetType().Name + "." + where + ": " + e.GetType().Name + ": " + e.Message;
             if (reported.Add(key)) Console.Error.WriteLine("Exception in " + c?.GetType().Name + "." + where + " on '" + c?.name + "': " + e);
         }

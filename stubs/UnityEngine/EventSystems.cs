@@ -8,34 +8,17 @@ namespace UnityEngine.EventSystems
     public interface IPointerEnterHandler : IEventSystemHandler { void OnPointerEnter(PointerEventData eventData); }
     public interface IPointerExitHandler : IEventSystemHandler { void OnPointerExit(PointerEventData eventData); }
     public interface IPointerDownHandler : IEventSystemHandler { void OnPointerDown(PointerEventData eventData); }
-    public interface IPointerUpHandler : IEventSystemHandler { void OnPointerUp(PointerEventData eventData); }
     public interface IPointerClickHandler : IEventSystemHandler { void OnPointerClick(PointerEventData eventData); }
     public interface IBeginDragHandler : IEventSystemHandler { void OnBeginDrag(PointerEventData eventData); }
     public interface IDragHandler : IEventSystemHandler { void OnDrag(PointerEventData eventData); }
     public interface IEndDragHandler : IEventSystemHandler { void OnEndDrag(PointerEventData eventData); }
     public interface IDropHandler : IEventSystemHandler { void OnDrop(PointerEventData eventData); }
 
-    public class BaseEventData
-    {
-        public EventSystem eventSystem;
-        public bool used;
-        public BaseEventData(EventSystem eventSystem) { this.eventSystem = eventSystem; }
-        public void Use() { used = true; }
-    }
-
-    public class PointerEventData : BaseEventData
+    public class PointerEventData
     {
         public enum InputButton { Left = 0, Right = 1, Middle = 2 }
 
         public InputButton button;
-        public int pointerId = -1;
-        public Vector2 position;
-        public GameObject pointerEnter;
-        public GameObject pointerPress;
-        public GameObject pointerDrag;
-        public bool dragging;
-
-        public PointerEventData(EventSystem eventSystem) : base(eventSystem) { }
     }
 
     // The scene's EventSystem; the last one awoken or enabled is `current`.
@@ -43,13 +26,11 @@ namespace UnityEngine.EventSystems
     {
         public static EventSystem current;
 
-        public GameObject currentSelectedGameObject { get; private set; }
+        public GameObject currentSelectedGameObject { get; internal set; }
 
         void Awake() { current = this; }
         void OnEnable() { current = this; }
         void OnDisable() { if (current == this) current = null; }
-
-        public void SetSelectedGameObject(GameObject selected) { currentSelectedGameObject = selected; }
 
         // True while the host's pointer is on an active UI object (set by PointerEnter/PointerClick/Drag, cleared by PointerExit).
         public bool IsPointerOverGameObject() { return pointerOver != null && pointerOver.activeInHierarchy; }
@@ -60,35 +41,22 @@ namespace UnityEngine.EventSystems
         static GameObject pointerOver;
         static readonly List<GameObject> entered = new List<GameObject>();
 
-        // The UI object the pointer is on, or null.
-        public static GameObject pointerTarget => pointerOver;
-
         // Moves the pointer onto target (its object and parents get OnPointerEnter; the ones left get OnPointerExit).
         public static void PointerEnter(GameObject target) { MoveTo(target, PointerEventData.InputButton.Left); }
-        public static void PointerEnter(string path) { PointerEnter(Find(path)); }
 
         // Moves the pointer off the UI.
         public static void PointerExit() { MoveTo(null, PointerEventData.InputButton.Left); }
-        // Moves the pointer off target if it is on it (or on a child of it).
-        public static void PointerExit(GameObject target)
-        {
-            if (target != null && entered.Contains(target)) MoveTo(null, PointerEventData.InputButton.Left);
-        }
-        public static void PointerExit(string path) { PointerExit(Find(path)); }
 
-        // Enter, down, up and click on target; the pointer then stays on it until it moves or exits.
+        // Enter, down and click on target; the pointer then stays on it until it moves or exits.
         public static void PointerClick(GameObject target, PointerEventData.InputButton button = PointerEventData.InputButton.Left)
         {
             if (!Usable(target)) return;
             MoveTo(target, button);
             PointerEventData data = NewData(button);
-            data.pointerPress = Execute<IPointerDownHandler>(target, data, (h, d) => h.OnPointerDown(d));
-            if (!Usable(target)) return;
-            Execute<IPointerUpHandler>(target, data, (h, d) => h.OnPointerUp(d));
+            Execute<IPointerDownHandler>(target, data, (h, d) => h.OnPointerDown(d));
             if (!Usable(target)) return;
             Execute<IPointerClickHandler>(target, data, (h, d) => h.OnPointerClick(d));
         }
-        public static void PointerClick(string path, PointerEventData.InputButton button = PointerEventData.InputButton.Left) { PointerClick(Find(path), button); }
 
         // Drags from `from` onto `to`: the object from `from` upward that handles drags gets begin-drag and drag,
         // the pointer moves to `to`, `to` gets the drop, the source gets end-drag. A null `to` drops it off the UI (onto the world).
@@ -97,36 +65,18 @@ namespace UnityEngine.EventSystems
             if (!Usable(from)) return;
             MoveTo(from, button);
             PointerEventData data = NewData(button);
-            data.pointerDrag = HandlerObject<IDragHandler>(from);
-            if (data.pointerDrag == null) { MoveTo(to, button); return; }
-            Send<IBeginDragHandler>(data.pointerDrag, data, (h, d) => h.OnBeginDrag(d));
-            data.dragging = true;
-            Send<IDragHandler>(data.pointerDrag, data, (h, d) => h.OnDrag(d));
+            GameObject source = HandlerObject<IDragHandler>(from);
+            if (source == null) { MoveTo(to, button); return; }
+            Send<IBeginDragHandler>(source, data, (h, d) => h.OnBeginDrag(d));
+            Send<IDragHandler>(source, data, (h, d) => h.OnDrag(d));
             MoveTo(to, button);
-            data.pointerEnter = pointerOver;
             if (pointerOver != null) Execute<IDropHandler>(pointerOver, data, (h, d) => h.OnDrop(d));
-            data.dragging = false;
-            Send<IEndDragHandler>(data.pointerDrag, data, (h, d) => h.OnEndDrag(d));
-        }
-        public static void Drag(string from, string to, PointerEventData.InputButton button = PointerEventData.InputButton.Left)
-        {
-            Drag(Find(from), to == null ? null : Find(to), button);
-        }
-
-        static GameObject Find(string path)
-        {
-            GameObject go = GameObject.Find(path);
-            if (go == null) Debug.LogWarning("EventSystem: no active object at " + path);
-            return go;
+            Send<IEndDragHandler>(source, data, (h, d) => h.OnEndDrag(d));
         }
 
         static bool Usable(GameObject go) { return go != null && go.activeInHierarchy; }
 
-        static PointerEventData NewData(PointerEventData.InputButton button)
-        {
-            Vector3 mouse = Input.mousePosition;
-            return new PointerEventData(current) { button = button, position = new Vector2(mouse.x, mouse.y), pointerEnter = pointerOver };
-        }
+        static PointerEventData NewData(PointerEventData.InputButton button) { return new PointerEventData { button = button }; }
 
         // The chain from go up to the root.
         static List<GameObject> Chain(GameObject go)
@@ -145,7 +95,6 @@ namespace UnityEngine.EventSystems
             foreach (GameObject go in entered.ToArray())
                 if (!next.Contains(go)) { entered.Remove(go); Send<IPointerExitHandler>(go, data, (h, d) => h.OnPointerExit(d)); }
             pointerOver = target;
-            data.pointerEnter = target;
             foreach (GameObject go in next)
                 if (!entered.Contains(go)) { entered.Add(go); Send<IPointerEnterHandler>(go, data, (h, d) => h.OnPointerEnter(d)); }
         }
@@ -181,12 +130,11 @@ namespace UnityEngine.EventSystems
             }
         }
 
-        // Sends the event to the handlers on the first object from go upward that has any; returns that object.
-        static GameObject Execute<T>(GameObject go, PointerEventData data, Action<T, PointerEventData> call) where T : class
+        // Sends the event to the handlers on the first object from go upward that has any.
+        static void Execute<T>(GameObject go, PointerEventData data, Action<T, PointerEventData> call) where T : class
         {
             GameObject handlerObject = HandlerObject<T>(go);
             if (handlerObject != null) Send(handlerObject, data, call);
-            return handlerObject;
         }
     }
 }

@@ -19,7 +19,6 @@ namespace UnityEngine.Events
         [SerializeField] List<PersistentCall> persistentCalls = new List<PersistentCall>();
 
         public void AddListener(UnityAction call) { calls.Add(call); }
-        public void RemoveListener(UnityAction call) { calls.Remove(call); }
         public void RemoveAllListeners() { calls.Clear(); }
 
         /// <summary>Host side (the scene builder): wires target's public method, with an optional object argument.</summary>
@@ -42,7 +41,6 @@ namespace UnityEngine.Events
         List<UnityAction<T0>> calls => list ??= new List<UnityAction<T0>>();
 
         public void AddListener(UnityAction<T0> call) { calls.Add(call); }
-        public void RemoveListener(UnityAction<T0> call) { calls.Remove(call); }
         public void RemoveAllListeners() { calls.Clear(); }
 
         public void Invoke(T0 arg0)

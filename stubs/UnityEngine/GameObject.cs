@@ -12,10 +12,6 @@ namespace UnityEngine
 
         public GameObject() : this("New Game Object") { }
         public GameObject(string name) : this(name, false, true) { }
-        public GameObject(string name, params Type[] components) : this(name, false, true)
-        {
-            foreach (Type t in components) AddComponent(t);
-        }
         /// <summary>A new root object in the scene; <paramref name="active"/> false builds it inactive without messages.</summary>
         internal GameObject(string name, bool rect, bool active)
         {
@@ -31,7 +27,6 @@ namespace UnityEngine
         public Transform transform => transformField;
         public string tag { get; set; } = "Untagged";
         public int layer { get; set; }
-        public bool CompareTag(string t) => tag == t;
 
         public bool activeSelf => activeSelfField;
         public bool activeInHierarchy
@@ -103,11 +98,6 @@ namespace UnityEngine
             foreach (Component c in components) if (c is T x && !c.destroyed) return x;
             return default;
         }
-        public Component GetComponent(Type type)
-        {
-            foreach (Component c in components) if (type.IsInstanceOfType(c) && !c.destroyed) return c;
-            return null;
-        }
         public T[] GetComponents<T>()
         {
             var list = new List<T>();
@@ -130,12 +120,6 @@ namespace UnityEngine
             if (!includeInactive && !t.gameObject.activeInHierarchy) return;
             foreach (Component c in t.gameObject.components) if (c is T x && !c.destroyed) list.Add(x);
             foreach (Transform child in t.children) Collect(child, includeInactive, list);
-        }
-        public T GetComponentInParent<T>()
-        {
-            for (Transform t = transformField; t != null; t = t.parentField)
-                if (t.gameObject.activeInHierarchy) { T x = t.gameObject.GetComponent<T>(); if (x != null) return x; }
-            return default;
         }
 
         // ---- Find ----

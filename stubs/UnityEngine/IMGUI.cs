@@ -3,16 +3,11 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
+    /// <summary>A label; the tooltip (shown on hover) is not kept.</summary>
     public class GUIContent
     {
-        public string text = "";
-        public Texture image;
-        public string tooltip = "";
-
-        public GUIContent() { }
-        public GUIContent(string text) { this.text = text ?? ""; }
-        public GUIContent(string text, string tooltip) { this.text = text ?? ""; this.tooltip = tooltip ?? ""; }
-        public GUIContent(Texture image) { this.image = image; }
+        public string text;
+        public GUIContent(string text, string tooltip) { this.text = text ?? ""; }
     }
 
     public class GUIStyleState
@@ -29,11 +24,7 @@ namespace UnityEngine
         public bool richText;
     }
 
-    public class GUISkin : Object
-    {
-        public GUIStyle box = new GUIStyle();
-        public GUIStyle button = new GUIStyle();
-    }
+    public class GUISkin : Object { }
 
     public class GUILayoutOption
     {
@@ -47,33 +38,21 @@ namespace UnityEngine
         // What the OnGUI calls drew this frame, in order: the label (a texture's name for DrawTexture) and its rect in GUI space (y from the top).
         public static readonly List<(string label, Rect rect)> Drawn = new List<(string label, Rect rect)>();
 
-        static GUISkin defaultSkin;
-        static GUISkin currentSkin;
-
         public static Color backgroundColor = Color.white;
-
-        // Setting null goes back to the default skin.
-        public static GUISkin skin
-        {
-            get { if (currentSkin == null) currentSkin = DefaultSkin; return currentSkin; }
-            set { currentSkin = value; }
-        }
-
-        static GUISkin DefaultSkin { get { if (defaultSkin == null) defaultSkin = new GUISkin { name = "Default skin" }; return defaultSkin; } }
+        // The skin set for this frame's OnGUI (null: Unity's default one).
+        public static GUISkin skin;
 
         // Called by the Engine before the OnGUI phase: forgets last frame's drawing and resets the GUI state.
         public static void BeginFrame()
         {
             Drawn.Clear();
             backgroundColor = Color.white;
-            currentSkin = null;
+            skin = null;
             GUILayout.Reset();
         }
 
         public static void Box(Rect position, string text) { Drawn.Add((text ?? "", position)); }
         public static void Box(Rect position, GUIContent content) { Drawn.Add((content == null ? "" : content.text, position)); }
-
-        public static bool Button(Rect position, string text) { return Button(position, text, null); }
 
         // True in the frame the left mouse button goes down inside the rect.
         public static bool Button(Rect position, string text, GUIStyle style)
@@ -152,7 +131,7 @@ namespace UnityEngine
         {
             float w = (text ?? "").Length * 7 + 12, h = 21;
             foreach (GUILayoutOption o in options) { if (o.isWidth) w = o.value; else h = o.value; }
-            return GUI.Button(Place(w, h), text);
+            return GUI.Button(Place(w, h), text, null);
         }
     }
 }

@@ -20,7 +20,7 @@ namespace UnityEngine
         static readonly HashSet<KeyCode> held = new HashSet<KeyCode>(), down = new HashSet<KeyCode>(), up = new HashSet<KeyCode>();
 
         /// <summary>The pointer in screen pixels (y up from the bottom); the host sets it.</summary>
-        public static Vector3 mousePosition { get; set; }
+        public static Vector3 mousePosition { get; private set; }
 
         public static bool GetKey(KeyCode key) => held.Contains(key);
         public static bool GetKeyDown(KeyCode key) => down.Contains(key);
@@ -33,7 +33,6 @@ namespace UnityEngine
 
         // Host side.
         public static void SetMousePosition(Vector3 p) => mousePosition = p;
-        public static void SetMouseButton(int button, bool pressed) => SetKey(KeyCode.Mouse0 + button, pressed);
         public static void SetKey(KeyCode key, bool pressed)
         {
             if (pressed && held.Add(key)) down.Add(key);

@@ -10,8 +10,6 @@ namespace UnityEngine.Networking
     {
         public delegate void CmdDelegate(NetworkBehaviour obj, NetworkReader reader);
 
-        static readonly Dictionary<int, (Type invokeClass, CmdDelegate func)> syncListDelegates = new Dictionary<int, (Type, CmdDelegate)>();
-
         // One bit per synced member that changed since the last sync.
         public uint syncVarDirtyBits { get; private set; }
         public void SetDirtyBit(uint dirtyBit) { syncVarDirtyBits |= dirtyBit; }
@@ -23,32 +21,20 @@ namespace UnityEngine.Networking
         // Called when the object starts on a client; with no network running nothing calls it.
         public virtual void OnStartClient() { }
 
-        // Routes list messages with this id to func.
-        protected static void RegisterSyncListDelegate(Type invokeClass, int cmdHash, CmdDelegate func)
-        {
-            syncListDelegates[cmdHash] = (invokeClass, func);
-        }
-
-        // Host side: delivers a list message to obj through the delegate registered for cmdHash; false if none fits.
-        public static bool InvokeSyncList(int cmdHash, NetworkBehaviour obj, NetworkReader reader)
-        {
-            if (!syncListDelegates.TryGetValue(cmdHash, out var entry) || obj == null || !entry.invokeClass.IsInstanceOfType(obj)) return false;
-            entry.func(obj, reader);
-            return true;
-        }
+        // Would route the server's list messages with this id to func; no server runs, so none come.
+        protected static void RegisterSyncListDelegate(Type invokeClass, int cmdHash, CmdDelegate func) { }
     }
 
     public static class NetworkClient
     {
-        // False: no client runs. The host may set it to try client-side code.
-        public static bool active { get; set; }
+        // False: no client runs.
+        public static bool active => false;
     }
 
     public static class NetworkCRC
     {
-        // Registered behaviour names and their channels.
-        public static readonly Dictionary<string, int> scripts = new Dictionary<string, int>();
-        public static void RegisterBehaviour(string name, int channel) { scripts[name] = channel; }
+        // Channels matter only to a running network, so nothing is kept.
+        public static void RegisterBehaviour(string name, int channel) { }
     }
 
     // Bytes in order. Whole numbers are packed 7 bits a byte (high bit = more follows); strings are a packed byte count and UTF-8.
@@ -56,10 +42,7 @@ namespace UnityEngine.Networking
     {
         readonly List<byte> bytes = new List<byte>();
 
-        public int Position => bytes.Count;
         public byte[] ToArray() { return bytes.ToArray(); }
-
-        public void Write(byte value) { bytes.Add(value); }
 
         public void WritePackedUInt32(uint value)
         {
@@ -80,8 +63,7 @@ namespace UnityEngine.Networking
     {
         readonly byte[] bytes;
 
-        public NetworkReader(byte[] buffer) { bytes = buffer ?? new byte[0]; }
-        public NetworkReader(NetworkWriter writer) : this(writer.ToArray()) { }
+        public NetworkReader(NetworkWriter writer) { bytes = writer.ToArray(); }
 
         public int Position { get; private set; }
         public int Length => bytes.Length;
@@ -116,26 +98,21 @@ namespace UnityEngine.Networking
 
     // A list whose changes mark its behaviour dirty (bit 1) and call Callback(op, index).
     // A list message (HandleMsg) is: the operation as a byte, the index packed, then the item.
-    public abstract class SyncList<T> : IList<T>
+    public abstract class SyncList<T> : IEnumerable<T>
     {
         public enum Operation { OP_ADD, OP_CLEAR, OP_INSERT, OP_REMOVE, OP_REMOVEAT, OP_SET, OP_DIRTY }
         public delegate void SyncListChanged(Operation op, int itemIndex);
 
         readonly List<T> items = new List<T>();
         NetworkBehaviour behaviour;
-        int cmdHash;
 
         public SyncListChanged Callback { get; set; }
 
         protected abstract void SerializeItem(NetworkWriter writer, T item);
         protected abstract T DeserializeItem(NetworkReader reader);
 
-        // Binds the list to its behaviour (whose dirty bit it sets) and its message id.
-        public void InitializeBehaviour(NetworkBehaviour beh, int cmdHash)
-        {
-            behaviour = beh;
-            this.cmdHash = cmdHash;
-        }
+        // Binds the list to its behaviour, whose dirty bit it sets (the message id matters only to a running network).
+        public void InitializeBehaviour(NetworkBehaviour beh, int cmdHash) { behaviour = beh; }
 
         void Changed(Operation op, int index)
         {
@@ -177,31 +154,8 @@ namespace UnityEngine.Networking
         }
 
         public int Count => items.Count;
-        public bool IsReadOnly => false;
-
-        public T this[int index]
-        {
-            get => items[index];
-            set { items[index] = value; Changed(Operation.OP_SET, index); }
-        }
 
         public void Add(T item) { items.Add(item); Changed(Operation.OP_ADD, items.Count - 1); }
-        public void Insert(int index, T item) { items.Insert(index, item); Changed(Operation.OP_INSERT, index); }
-        public void Clear() { items.Clear(); Changed(Operation.OP_CLEAR, 0); }
-        public void RemoveAt(int index) { items.RemoveAt(index); Changed(Operation.OP_REMOVEAT, index); }
-
-        public bool Remove(T item)
-        {
-            int index = items.IndexOf(item);
-            if (index < 0) return false;
-            items.RemoveAt(index);
-            Changed(Operation.OP_REMOVE, index);
-            return true;
-        }
-
-        public bool Contains(T item) { return items.Contains(item); }
-        public int IndexOf(T item) { return items.IndexOf(item); }
-        public void CopyTo(T[] array, int index) { items.CopyTo(array, index); }
         public IEnumerator<T> GetEnumerator() { return items.GetEnumerator(); }
         IEnumerator IEnumerable.GetEnumerator() { return items.GetEnumerator(); }
     }

@@ -28,7 +28,6 @@ namespace UnityEngine
         public static T Instantiate<T>(T original) where T : Object => (T)Clone(original, null, false, null, null);
         public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Clone(original, parent, true, null, null);
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => (T)Clone(original, null, false, position, rotation);
-        public static Object Instantiate(Object original) => Clone(original, null, false, null, null);
         public static Object Instantiate(Object original, Transform parent) => Clone(original, parent, true, null, null);
 
         static Object Clone(Object original, Transform parent, bool keepLocal, Vector3? position, Quaternion? rotation)
@@ -168,10 +167,6 @@ namespace UnityEngine
         {
             if (Dead(obj)) return;
             Engine.ScheduleDestroy(obj, t);
-        }
-        public static void DestroyImmediate(Object obj)
-        {
-            if (!Dead(obj)) Engine.DestroyNow(obj);
         }
         /// <summary>Scenes are not loaded for real (one world), so nothing is ever unloaded.</summary>
         public static void DontDestroyOnLoad(Object target) { }

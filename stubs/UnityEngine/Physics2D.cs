@@ -14,7 +14,6 @@ namespace UnityEngine
     public struct RaycastHit2D
     {
         public Collider2D collider;
-        public Vector2 point;
         public float distance;
         public Transform transform => collider != null ? collider.transform : null;
     }
@@ -33,7 +32,7 @@ namespace UnityEngine
             foreach (Collider2D c in Colliders())
             {
                 float t = c.Cast(origin, d, distance);
-                if (t >= 0) hits.Add(new RaycastHit2D { collider = c, distance = t, point = origin + d * t });
+                if (t >= 0) hits.Add(new RaycastHit2D { collider = c, distance = t });
             }
             return hits.OrderBy(h => h.distance).ToArray();
         }
@@ -96,13 +95,10 @@ namespace UnityEngine
         }
     }
 
+    /// <summary>Its size is the sprite's.</summary>
     public class BoxCollider2D : Collider2D
     {
-        [SerializeField] Vector2 setSize;
-        [SerializeField] bool sizeSet;
-        /// <summary>The sprite's size unless set.</summary>
-        public Vector2 size { get => sizeSet ? setSize : SpriteSize(); set { setSize = value; sizeSet = true; } }
-        public override Bounds bounds => BoxBounds(size);
+        public override Bounds bounds => BoxBounds(SpriteSize());
     }
 
     /// <summary>Its shape is the sprite's box.</summary>

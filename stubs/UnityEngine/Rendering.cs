@@ -17,22 +17,15 @@ namespace UnityEngine
     {
         public Color color = Color.white;
         public Material() { }
-        public Material(Material source) { name = source.name; color = source.color; }
         /// <summary>Only the main colour "_Color" (<see cref="color"/>) is modelled; other names are ignored.</summary>
         public void SetColor(string property, Color value) { if (property == "_Color") color = value; }
     }
 
     public class Renderer : Component
     {
-        /// <summary>The material shared with clones and the original; null means a default white one.</summary>
-        public Material sharedMaterial;
         [NonSerialized] Material own;
-        /// <summary>This renderer's own copy of the shared material, made on first use.</summary>
-        public Material material
-        {
-            get => own ??= sharedMaterial != null ? new Material(sharedMaterial) : new Material();
-            set => own = value;
-        }
+        /// <summary>This renderer's own copy of the default (white) material, made on first use.</summary>
+        public Material material => own ??= new Material();
         /// <summary>World box of what is drawn, or null when nothing is.</summary>
         internal virtual Bounds? DrawnBounds => null;
         /// <summary>Whether something is drawn inside the main camera's view.</summary>
@@ -70,12 +63,9 @@ namespace UnityEngine
     {
         [NonSerialized] public List<string> triggers = new List<string>();
         [NonSerialized] readonly Dictionary<string, bool> bools = new Dictionary<string, bool>();
-        [NonSerialized] readonly Dictionary<string, float> floats = new Dictionary<string, float>();
         public void SetTrigger(string name) => triggers.Add(name);
         public void SetBool(string name, bool value) => bools[name] = value;
         public bool GetBool(string name) => bools.TryGetValue(name, out bool v) && v;
-        public void SetFloat(string name, float value) => floats[name] = value;
-        public float GetFloat(string name) => floats.TryGetValue(name, out float v) ? v : 0;
     }
 
     public class Animation : Behaviour { }

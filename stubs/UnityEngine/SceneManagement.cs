@@ -6,13 +6,12 @@ namespace UnityEngine.SceneManagement
     public struct Scene
     {
         public string name { get; }
-        public int buildIndex { get; }
-        internal Scene(string name, int buildIndex) { this.name = name; this.buildIndex = buildIndex; }
+        internal Scene(string name) { this.name = name; }
     }
 
     public static class SceneManager
     {
-        static Scene active = new Scene("", -1);
+        static Scene active = new Scene("");
 
         /// <summary>Host side: the scene names by build index (what LoadScene(int) and Application.LoadLevel use).</summary>
         public static readonly List<string> buildScenes = new List<string>();
@@ -22,7 +21,7 @@ namespace UnityEngine.SceneManagement
         public static Scene GetActiveScene() => active;
         public static void LoadScene(string sceneName)
         {
-            active = new Scene(sceneName, buildScenes.IndexOf(sceneName));
+            active = new Scene(sceneName);
             loads.Add(sceneName);
             Debug.Log("SceneManager: load scene " + sceneName);
         }
@@ -30,8 +29,8 @@ namespace UnityEngine.SceneManagement
             LoadScene(buildIndex >= 0 && buildIndex < buildScenes.Count ? buildScenes[buildIndex] : "Scene" + buildIndex);
 
         /// <summary>Host side: names the scene the world stands for, without counting it as a load.</summary>
-        public static void SetActiveScene(string sceneName) { active = new Scene(sceneName, buildScenes.IndexOf(sceneName)); }
+        public static void SetActiveScene(string sceneName) { active = new Scene(sceneName); }
 
-        internal static void Reset() { active = new Scene("", -1); buildScenes.Clear(); loads.Clear(); }
+        internal static void Reset() { active = new Scene(""); buildScenes.Clear(); loads.Clear(); }
     }
 }

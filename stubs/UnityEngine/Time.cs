@@ -6,16 +6,14 @@ namespace UnityEngine
         const float Step = 0.02f;
         internal static double now;
 
-        /// <summary>Scales deltaTime and the game time that passes each frame (1 by default).</summary>
-        public static float timeScale { get; set; } = 1f;
-        /// <summary>The length of a frame: fixed 0.02 s times timeScale.</summary>
-        public static float deltaTime => Step * timeScale;
+        /// <summary>The length of a frame: fixed 0.02 s.</summary>
+        public static float deltaTime => Step;
         /// <summary>Game time at the start of this frame.</summary>
         public static float time => (float)now;
         /// <summary>Frames run since Engine.Reset.</summary>
         public static int frameCount { get; internal set; }
 
         internal static void Advance() { now += deltaTime; frameCount++; }
-        internal static void Reset() { now = 0; frameCount = 0; timeScale = 1f; }
+        internal static void Reset() { now = 0; frameCount = 0; }
     }
 }

@@ -18,7 +18,7 @@ namespace UnityEngine
         public Vector3 localPosition { get => localPositionField; set => localPositionField = value; }
         public Quaternion localRotation { get => localRotationField; set => localRotationField = value; }
         public Vector3 localScale { get => localScaleField; set => localScaleField = value; }
-        public Vector3 localEulerAngles { get => localRotationField.eulerAngles; set => localRotationField = Quaternion.Euler(value); }
+        public Vector3 localEulerAngles { set => localRotationField = Quaternion.Euler(value); }
 
         public Vector3 position
         {
@@ -30,13 +30,8 @@ namespace UnityEngine
             get => parentField == null ? localRotationField : parentField.rotation * localRotationField;
             set => localRotationField = parentField == null ? value : Quaternion.Inverse(parentField.rotation) * value;
         }
-        public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
         /// <summary>The world scale (exact without rotated, non-uniformly scaled parents, as in Unity).</summary>
         public Vector3 lossyScale => parentField == null ? localScaleField : Vector3.Scale(parentField.lossyScale, localScaleField);
-
-        public Vector3 right => rotation * Vector3.right;
-        public Vector3 up => rotation * Vector3.up;
-        public Vector3 forward => rotation * Vector3.forward;
 
         /// <summary>A point in this transform's space to world space.</summary>
         public Vector3 TransformPoint(Vector3 p)
@@ -59,17 +54,10 @@ namespace UnityEngine
         public void Rotate(float x, float y, float z) => Rotate(new Vector3(x, y, z));
 
         // ---- the tree ----
-        public Transform parent { get => parentField; set => SetParent(value, true); }
-        public Transform root { get { Transform t = this; while (t.parentField != null) t = t.parentField; return t; } }
+        public Transform parent => parentField;
         public int childCount => children.Count;
         public Transform GetChild(int index) => children[index];
         public IEnumerator GetEnumerator() => children.ToArray().GetEnumerator();
-        public void SetAsLastSibling()
-        {
-            if (parentField == null) return;
-            parentField.children.Remove(this);
-            parentField.children.Add(this);
-        }
         public bool IsChildOf(Transform p)
         {
             for (Transform t = this; t != null; t = t.parentField) if (t == p) return true;
@@ -114,13 +102,11 @@ namespace UnityEngine
         }
     }
 
-    /// <summary>A Transform with a size: sizeDelta is the rectangle's size, pivot at its centre by default.</summary>
+    /// <summary>A Transform with a size: sizeDelta is the rectangle's size, pivot at its centre.</summary>
     public class RectTransform : Transform
     {
         public Vector2 sizeDelta = new Vector2(100, 100);
-        public Vector2 pivot = new Vector2(0.5f, 0.5f);
         internal RectTransform() { }
-        public Vector2 anchoredPosition { get => localPosition; set => localPosition = new Vector3(value.x, value.y, localPosition.z); }
-        public Rect rect => new Rect(-pivot.x * sizeDelta.x, -pivot.y * sizeDelta.y, sizeDelta.x, sizeDelta.y);
+        public Rect rect => new Rect(-sizeDelta.x / 2, -sizeDelta.y / 2, sizeDelta.x, sizeDelta.y);
     }
 }
