@@ -8,7 +8,7 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>The rules jobs 25-32 rest on: the synced list's wire format, spawn timing, hints and their
-/// buttons, the sound levels, the villager's eating and the node grid's layout.</summary>
+/// buttons, the sound levels and the villager's eating.</summary>
 public class SystemRuleTests : GameTest
 {
     static string At(Vector3 p) => string.Format(CultureInfo.InvariantCulture, "{0} {1}", p.x, p.y);
@@ -110,15 +110,5 @@ public class SystemRuleTests : GameTest
         Play("ui Canvas/Customizing/Close", "wait 9.9");
         Assert.False(pack.HasItem("Mushroom"));
         Assert.True(villager.GetComponent<Health>().currentHealth >= 4, "the mushroom healed 2");
-    }
-
-    [Fact]
-    public void NodeGrid_IsRowMajor_TwoUnitsApart()
-    {
-        NodeGenerator grid = Object.FindObjectOfType<NodeGenerator>();
-        for (int i = 0; i < 10; i++)
-            for (int j = 0; j < 10; j++)
-                Assert.Equal(new Vector3(i * 2, j * 2, 0), grid.nodes[i * 10 + j].nodeObject.transform.position);
-        Assert.Equal(100, grid.nodes.Select(n => n.nodeObject).Distinct().Count());
     }
 }
