@@ -81,13 +81,11 @@ namespace UnityEngine.UI
         }
     }
 
-    // value runs from 0 to 1 (Unity's default range); setting it fires onValueChanged only when it changes.
-    public class Slider : Selectable
+    // Slider and Scrollbar: value runs from 0 to 1 (Unity's default range); setting it fires onValueChanged only when it changes.
+    public abstract class ValueSelectable : Selectable
     {
-        [Serializable] public class SliderEvent : UnityEvent<float> { }
-
         [SerializeField] float m_Value = 0f;
-        public SliderEvent onValueChanged = new SliderEvent();
+        public UnityEvent<float> onValueChanged = new UnityEvent<float>();
 
         public float value
         {
@@ -102,26 +100,9 @@ namespace UnityEngine.UI
         }
     }
 
-    // value runs from 0 to 1; setting it fires onValueChanged only when it changes.
-    public class Scrollbar : Selectable
-    {
-        [Serializable] public class ScrollEvent : UnityEvent<float> { }
+    public class Slider : ValueSelectable { }
 
-        [SerializeField] float m_Value = 0f;
-        public ScrollEvent onValueChanged = new ScrollEvent();
-
-        public float value
-        {
-            get => m_Value;
-            set
-            {
-                float v = Mathf.Clamp01(value);
-                if (v == m_Value) return;
-                m_Value = v;
-                onValueChanged.Invoke(v);
-            }
-        }
-    }
+    public class Scrollbar : ValueSelectable { }
 
     // Setting text fires onValueChanged with the new text only when it changes.
     public class InputField : Selectable
