@@ -28,6 +28,7 @@ public class EntityManager : MonoBehaviour
             entityGameObject.SetActive(true);
             AddEntity(entityGameObject.GetComponent<Entity>());
         }
+        entitiesToBeLoaded.Clear();
     }
 
     public void RemoveEntity(Entity entity)

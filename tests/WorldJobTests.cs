@@ -49,7 +49,8 @@ public class WorldJobTests : GameTest
             "click -4 3", "wait 3", "slot 1",                                   // a pickaxe, worn
             "click 3 3", "wait 2", "click -2 -4", "wait 6", "slot 2", "click -2 -5", "wait 1", "ui Canvas/Well/Mining",
             "ui Canvas/Settings button", "ui Canvas/Settings/Music 0.3", "ui Canvas/Settings/Close",
-            "click 4.5 -4.4", "wait 4", "rightclick 4 -5", "choose Save");
+            "click 4.5 -4.4", "wait 4", "rightclick 4 -5", "choose Load", "wait 1", // a Load before any save
+            "rightclick 4 -5", "choose Save");
         Assert.Contains("player at (4.50, -4.40)", saved);
         Assert.Contains("slot 1: Pickaxe x1, durability 50/50, equipped", saved);
         Assert.Contains("Mining 2 (100/176 xp)", saved);
@@ -63,6 +64,7 @@ public class WorldJobTests : GameTest
         Assert.Contains("Mining 2 (100/176 xp)", loaded);
         Assert.DoesNotContain("customizing:", loaded);
         Assert.Equal(1, Count("Cow"));
+        Assert.Equal(1, Count("Bush"));
         Assert.True(Vector2.Distance(cow, Where("Cow")) < 0.1f, "the cow is back where it was saved");
         Assert.Equal("Beard 2", ExampleGame.Player.transform.Find("Beard").GetComponent<SpriteRenderer>().sprite.name);
         Assert.Contains("Music 0.30", Play("ui Canvas/Settings button"));
