@@ -651,6 +651,7 @@ public static class ExampleWorld
         Equips(villager);
         villager.AddComponent<Actor>();
         villager.AddComponent<Stats>();
+        villager.AddComponent<CombatEntity>(); // it can be attacked; with no Enemy it does not strike back
         Inventory pack = villager.AddComponent<Inventory>();
         pack.maxSlots = 10;
         pack.slotPath = "none";

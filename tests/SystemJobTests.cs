@@ -50,6 +50,20 @@ public class SystemJobTests : GameTest
         ItemContainer club = Villager().GetComponent<PlayerEquipment>().GetAllEquipment()
             .Single(c => ItemManager.GetItemNameByID(c.itemID) == "Stone club");
         Assert.True(club.durability < 40, "the villager wears its club and cuts trees with it");
+
+        // Hurt below half, it eats a mushroom once the player walks off.
+        Health health = Villager().GetComponent<Health>();
+        Play("click " + At(Villager().transform.position + new Vector3(0, 1)), "wait 3");
+        Assert.Contains("Attack Villager", Play("rightclick " + At(Villager().transform.position)));
+        Play("choose Attack");
+        for (int i = 0; i < 40 && health.currentHealth >= 5; i++) Play("wait 0.5");
+        Play("click " + At(ExampleGame.Player.transform.position - new Vector3(3, 0)));
+        int hurt = health.currentHealth;
+        Assert.True(hurt < 5, "the player hurt the villager below half");
+        string ate = "";
+        for (int i = 0; i < 30 && health.currentHealth == hurt; i++) ate += Play("wait 1");
+        Assert.Equal(hurt + 2, health.currentHealth);
+        Assert.Contains("hit: +2", ate);
     }
 
     [Fact]
