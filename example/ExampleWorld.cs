@@ -558,6 +558,10 @@ public static class ExampleWorld
         GameObject copper = Thing("Copper rock", prefabs, 0, 0, 101);
         Gatherable(copper, "Mining", "Mine", "pickaxe", "mine this rock", 1, 6, 20, "Copper ore");
         PlaceResource(copper, "Ores", world, -5, -2);
+        SpawnObject rocks = Go("Rock scatter", world, -12, 10).AddComponent<SpawnObject>(); // small copies scattered about it
+        rocks.itemType = copper;
+        rocks.spawnAmount = 5;
+        rocks.randomOffset = 1.5f;
         GameObject iron = Thing("Iron rock", prefabs, 0, 0, 102);
         Gatherable(iron, "Mining", "Mine", "pickaxe", "mine this rock", 10, 8, 50, "Iron ore");
         PlaceResource(iron, "Ores", world, -7, -2);

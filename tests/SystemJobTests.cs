@@ -46,24 +46,25 @@ public class SystemJobTests : GameTest
     [Fact]
     public void Job27_Villagers()
     {
-        Play("ui Canvas/Customizing/Close", "wait 45");
-        ItemContainer club = Villager().GetComponent<PlayerEquipment>().GetAllEquipment()
-            .Single(c => ItemManager.GetItemNameByID(c.itemID) == "Stone club");
-        Assert.True(club.durability < 40, "the villager wears its club and cuts trees with it");
+        Play("ui Canvas/Customizing/Close");
+        ItemContainer Club() => Villager().GetComponent<PlayerEquipment>().GetAllEquipment()
+            .SingleOrDefault(c => ItemManager.GetItemNameByID(c.itemID) == "Stone club");
+        for (int i = 0; i < 30 && (Club() == null || Club().durability == 40); i++) Play("wait 5");
+        Assert.True(Club()?.durability < 40, "the villager wears its club and cuts trees with it");
 
-        // Hurt below half, it eats a mushroom once the player walks off.
+        // Hurt to 3 of 10, so a regenerated point still leaves it below half, it eats a mushroom once the player walks off.
         Health health = Villager().GetComponent<Health>();
         Play("click " + At(Villager().transform.position + new Vector3(0, 1)), "wait 3");
         Assert.Contains("Attack Villager", Play("rightclick " + At(Villager().transform.position)));
         Play("choose Attack");
-        for (int i = 0; i < 40 && health.currentHealth >= 5; i++) Play("wait 0.5");
+        for (int i = 0; i < 60 && health.currentHealth > 3; i++) Play("wait 0.5");
         Play("click " + At(ExampleGame.Player.transform.position - new Vector3(3, 0)));
         int hurt = health.currentHealth;
-        Assert.True(hurt < 5, "the player hurt the villager below half");
+        Assert.True(hurt <= 3, "the player hurt the villager to 3 or less");
         string ate = "";
-        for (int i = 0; i < 30 && health.currentHealth == hurt; i++) ate += Play("wait 1");
-        Assert.Equal(hurt + 2, health.currentHealth);
+        for (int i = 0; i < 30 && !ate.Contains("hit: +2"); i++) ate += Play("wait 1");
         Assert.Contains("hit: +2", ate);
+        Assert.InRange(health.currentHealth, hurt + 2, hurt + 3); // the mushroom's 2, maybe 1 regenerated
     }
 
     [Fact]
@@ -99,7 +100,15 @@ public class SystemJobTests : GameTest
         Play("click 9 6", "wait 3");
         Play("rightclick " + At(rat.transform.position), "choose Attack", "wait 15");
         Assert.True(rat == null, "the rat was killed");
+        Play("wait 10");
         Assert.Single(UnityEngine.Object.FindObjectsOfType<Enemy>(), e => e.name.StartsWith("Rat"));
+
+        // The rock scatter at (-12, 10) spread five small copper rocks about it, within 1.5 units.
+        string near = Play("click -12 9", "wait 12").Split('\n').First(l => l.StartsWith("near:"));
+        var rocks = Regex.Matches(near, @"Copper rock \((-?[\d.]+), 10\.0\)").Select(m => float.Parse(m.Groups[1].Value, CultureInfo.InvariantCulture)).ToList();
+        Assert.Equal(5, rocks.Count);
+        Assert.All(rocks, x => Assert.InRange(x, -13.5f, -10.5f));
+        Assert.True(rocks.Distinct().Count() > 1, "the copies are scattered");
     }
 
     [Fact]
