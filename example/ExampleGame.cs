@@ -251,6 +251,10 @@ public class ExampleGame
             p.x, p.y, health.currentHealth, health.maxHealth, actor.busy ? "busy" : "not busy", selected)
             + string.Concat(player.GetComponent<EffectAbilities>().activeEffects.Select(e => F(", {0} {1:0} s left", e.effect.name.ToLowerInvariant(), e.timeLeft))));
 
+        SpriteRenderer hair = player.transform.Find("Hair").GetComponent<SpriteRenderer>();
+        SpriteRenderer beard = player.transform.Find("Beard").GetComponent<SpriteRenderer>();
+        o.AppendLine(F("looks: hair {0}, beard {1}, colour {2}", hair.sprite?.name, beard.sprite?.name, ColorUtility.ToHtmlStringRGB(hair.color)));
+
         PlayerInput input = player.GetComponent<PlayerInput>();
         o.AppendLine("hover: " + Plain(input.alternativeHoverText));
         List<string> menu = MenuLabels(input);
@@ -267,6 +271,11 @@ public class ExampleGame
         var creatures = Object.FindObjectsOfType<Health>().Where(h => h.gameObject != player && h.GetComponent<Interactable>() != null)
             .Select(h => F("{0} ({1:0.0}, {2:0.0}) {3}/{4}", h.GetComponent<Interactable>().title, h.transform.position.x, h.transform.position.y, h.currentHealth, h.maxHealth));
         o.AppendLine("creatures: " + string.Join(", ", creatures));
+        NodeGenerator grid = Object.FindObjectOfType<NodeGenerator>();
+        List<Vector3> nodes = grid.nodes.Select(n => n.nodeObject.transform.position).ToList();
+        o.AppendLine(F("nodes: {0} ({1} grass, {2} water), from ({3}, {4}) to ({5}, {6})", nodes.Count,
+            grid.nodes.Count(n => n.nodeObject.name == grid.grassNode.name + "(Clone)"), grid.nodes.Count(n => n.nodeObject.name == grid.waterNode.name + "(Clone)"),
+            nodes.Min(v => v.x), nodes.Min(v => v.y), nodes.Max(v => v.x), nodes.Max(v => v.y)));
 
         List<ItemContainer> worn = player.GetComponent<PlayerEquipment>().GetAllEquipment();
         Inventory inventory = player.GetComponent<Inventory>();

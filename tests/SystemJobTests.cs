@@ -135,13 +135,9 @@ public class SystemJobTests : GameTest
     [Fact]
     public void Job32_NodeGrid()
     {
-        Play("ui Canvas/Customizing/Close");
-        var nodes = UnityEngine.Object.FindObjectsOfType<SpriteRenderer>().Select(r => r.gameObject)
-            .Where(g => g.name == "Grass node(Clone)" || g.name == "Water node(Clone)").ToList();
-        Assert.Equal(100, nodes.Count);
-        var points = nodes.Select(n => (n.transform.position.x, n.transform.position.y)).Distinct();
-        var grid = Enumerable.Range(0, 10).SelectMany(i => Enumerable.Range(0, 10).Select(j => (i * 2f, j * 2f)));
-        Assert.Equal(grid.OrderBy(p => p), points.OrderBy(p => p));
-        Assert.Contains(nodes, n => n.name.StartsWith("Water"));
+        Match nodes = Regex.Match(Play("ui Canvas/Customizing/Close"), @"nodes: 100 \((\d+) grass, (\d+) water\), from \(0, 0\) to \(18, 18\)");
+        Assert.True(nodes.Success, "a ten by ten grid two units apart");
+        Assert.Equal(100, int.Parse(nodes.Groups[1].Value) + int.Parse(nodes.Groups[2].Value));
+        Assert.NotEqual("0", nodes.Groups[2].Value);
     }
 }

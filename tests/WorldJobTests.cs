@@ -174,12 +174,10 @@ public class WorldJobTests : GameTest
         string done = Play("ui Canvas/Customizing/Next hair", "ui Canvas/Customizing/Next hair", "ui Canvas/Customizing/Next hair",
             "ui Canvas/Customizing/Next hair", "ui Canvas/Customizing/Blond", "ui Canvas/Customizing/Close", "wait 30");
         Assert.DoesNotContain("customizing:", done);
+        Assert.Contains("looks: hair Hair 2, beard Beard 1, colour FFE680", done);
 
         game = new ExampleGame();
         game.Build();
-        Transform player = ExampleGame.Player.transform;
-        Assert.Equal("Hair 2", player.Find("Hair").GetComponent<SpriteRenderer>().sprite.name);
-        Assert.Equal("Beard 1", player.Find("Beard").GetComponent<SpriteRenderer>().sprite.name);
-        Assert.Equal(0.9f, player.Find("Hair").GetComponent<SpriteRenderer>().color.g, 2);
+        Assert.Contains("looks: hair Hair 2, beard Beard 1, colour FFE680", Play());
     }
 }
