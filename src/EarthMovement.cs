@@ -69,7 +69,7 @@ public class EarthMovement : MonoBehaviour
     private void Start()
     {
         walking = false;
-        GoTo(this.transform.position);
+        GoTo(feet.transform.position);
         StartCoroutine(WalkSounds());
         StartCoroutine(UpdateGround());
         StartCoroutine(TravelAnimationTimer());

@@ -10,6 +10,7 @@ using UnityEngine.SceneManagement;
 public class Fireplace : NewCraftingStation
 {
     public float fuel;
+    bool goingOut;
 
     public Transform flame;
     public Transform sticks;
@@ -50,9 +51,10 @@ public class Fireplace : NewCraftingStation
         flame.GetComponent<SpriteRenderer>().color = color;
         sticks.GetComponent<SpriteRenderer>().color = color2;
 
-        // Because BurnFuel keeps running, DestroyDelay can be started again on each later tick.
-        if (fuel < 1)
+        // BurnFuel keeps running, so goingOut lets only the first tick below 1 start DestroyDelay.
+        if (fuel < 1 && !goingOut)
         {
+            goingOut = true;
             StartCoroutine(DestroyDelay(2f));
         }
     }
@@ -73,6 +75,12 @@ public class Fireplace : NewCraftingStation
     protected IEnumerator DestroyDelay(float amount)
     {
         yield return new WaitForSeconds(amount);
+        // Fuel added in the meantime keeps the fire burning.
+        if (fuel >= 1)
+        {
+            goingOut = false;
+            yield break;
+        }
         if (CraftingStationManager.currentStation == this.gameObject)
         {
             CraftingStationManager.GetInstance().CloseUI();

@@ -65,8 +65,8 @@ public class Health : MonoBehaviour
         {
             Vector2 pos = Camera.main.WorldToScreenPoint(new Vector2(gameObject.transform.position.x, gameObject.transform.position.y + 2));
 
-            // Skips drawing when the point is below the screen or past x = 800 pixels.
-            if (pos.y < 0 || pos.x > 800)
+            // Skips drawing when the point is below the screen or past its right edge.
+            if (pos.y < 0 || pos.x > Screen.width)
                 return;
 
             // GUI space has y growing downward while screen space has it growing upward, so the

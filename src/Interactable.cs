@@ -52,7 +52,7 @@ public class Interactable : MonoBehaviour
     }
     public void SetMiniMapIcon(Sprite newIcon)
     {
-        GameObject miniMapIcon = Instantiate(new GameObject());
+        GameObject miniMapIcon = new GameObject();
         SpriteRenderer icon = miniMapIcon.AddComponent<SpriteRenderer>();
 
         icon.sprite = newIcon;

@@ -345,9 +345,8 @@ public class Inventory : MonoBehaviour
             tempItem.durability = item.GetComponent<Equipment>().durability;
         }
 
-        // Uses this inventory's own object as the player, so overflow drops at this inventory's
-        // holder, not at the player argument.
-        AddItem(tempItem, gameObject);
+        // Overflow drops at the player argument.
+        AddItem(tempItem, player);
     }
 
     public void AddItem(ItemContainer item)

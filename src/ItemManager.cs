@@ -72,9 +72,8 @@ public class ItemManager : MonoBehaviour
 
     public static GameObject SpawnItem(ItemContainer item, Vector2 position)
     {
-        // Instantiating a new GameObject leaves that fresh object in the scene as well as its
-        // copy.
-        GameObject obj = Instantiate(new GameObject(), World.itemsTransform) as GameObject;
+        GameObject obj = new GameObject();
+        obj.transform.SetParent(World.itemsTransform, false);
         obj.transform.position = position;
 
         ItemOnGround itemGroundScript = obj.AddComponent<ItemOnGround>();

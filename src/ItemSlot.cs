@@ -821,7 +821,7 @@ public class ItemSlot : MonoBehaviour, IPointerEnterHandler, IDropHandler, IPoin
                         break;
                     }
 
-                    if (item is Equipment)
+                    if (item is Equipment && actor.GetComponent<PlayerEquipment>().GetEquippingItemContainer(((Equipment)item).equipmentType) == itemContainer)
                     {
                         actor.GetComponent<PlayerEquipment>().UnEquip(item.GetComponent<Equipment>());
                     }

@@ -22,6 +22,7 @@ public class KeyPressManager : NetworkBehaviour {
 		}
 	}
 
+	[Command]
 	void Cmd_addToList()
 	{
 		GameObject.Find("Syncronizer").GetComponent<Sync>().testList.Add("allah");

@@ -117,7 +117,7 @@ public class NewCraftingStation : MonoBehaviour {
         decrease.onClick.AddListener(delegate { ChangeAmount(-1); });
 
         inputAmount.onValueChanged.RemoveAllListeners();
-        inputAmount.onValueChanged.AddListener(delegate { SetAmount(int.Parse(inputAmount.text)); });
+        inputAmount.onValueChanged.AddListener(delegate { int typed; if (int.TryParse(inputAmount.text, out typed)) SetAmount(typed); });
 
         CSM.smeltButton.GetComponent<Button>().onClick.RemoveAllListeners();
         CSM.smeltButton.GetComponent<Button>().onClick.AddListener(delegate {

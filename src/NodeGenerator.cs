@@ -34,7 +34,7 @@ public class NodeGenerator : MonoBehaviour {
 	void Update () {
 	
 	}
-    public class Node : MonoBehaviour
+    public class Node
     {
         public GameObject nodeObject;
         int x;

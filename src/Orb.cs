@@ -25,7 +25,6 @@ public class Orb : MonoBehaviour{
 			// a second hit on later frames.
 			if(Vector2.Distance(transform.position,target.position) < 2){
 				exploded = true;
-				StartCoroutine(Explode());
 				Explode(target.gameObject);
 			}
 		}
@@ -34,7 +33,7 @@ public class Orb : MonoBehaviour{
 	void Start(){
 		SoundManager.PlaySound(castSound);
 		StartCoroutine(Rotate());
-		sprite = GameObject.Find("Sprite").GetComponent<SpriteRenderer>();
+		sprite = transform.Find("Sprite").GetComponent<SpriteRenderer>();
 		StartCoroutine (DestroyMeTimer ());
 	}
 
@@ -56,6 +55,7 @@ public class Orb : MonoBehaviour{
 				target.GetComponent<Living>().ReColorTarget(-0.3f,0.3f,-.3f);
 				target.GetComponent<Cow>().toxic = true;
 				// A poisoned Cow is only marked toxic and takes no damage.
+				StartCoroutine(Explode());
 				return;
 			}
 			if(curse && target.GetComponent<Spawnable>() != null){

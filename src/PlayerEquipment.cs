@@ -299,7 +299,7 @@ public class PlayerEquipment : MonoBehaviour
     }
 
     // Any item that does not hide the hair restores it, so a hat swap never leaves it hidden.
-    if (!equipment.hideOtherSpriteIfHead)
+    if (data.hideTransform != null && !equipment.hideOtherSpriteIfHead)
     {
       ShowHair(data);
     }
@@ -374,7 +374,7 @@ public class PlayerEquipment : MonoBehaviour
   public int GetBonusOfTypeOfEquipmentType(Equipment.BonusType bonusType, Equipment.EquipmentType equipmentType)
   {
     Equipment equipment = GetItemByEquipType(equipmentType);
-    return equipment.GetBonusOf(bonusType);
+    return equipment == null ? 0 : equipment.GetBonusOf(bonusType);
   }
 
   public void DecreaseDurabilityOf(ItemContainer equippingItem, int amount)

@@ -153,12 +153,11 @@ public class PlayerInput : MonoBehaviour
 		showMouseMenu = false;
 		showMenuOnUISpace = false;
 		
-		// In this branch mousePos is not updated, so the last stored world position is used.
 		if(PerspectiveManager.newPerspective)
 		{
 			Vector3 screenPoint = Input.mousePosition;
 			screenPoint.z = Camera.main.nearClipPlane;
-			Vector3 pos = Camera.main.ScreenToWorldPoint(screenPoint);
+			mousePos = Camera.main.ScreenToWorldPoint(screenPoint);
 		}
 		else
 		{
@@ -183,9 +182,8 @@ public class PlayerInput : MonoBehaviour
 		{
 			if (rightClickMenuItems[i].gameObj == null)
 			{
-				// RemoveAt without stepping i back skips the next entry, so two destroyed
-				// neighbours need two frames to clear.
-				rightClickMenuItems.RemoveAt(i);
+				// i steps back so the entry that moves into this place is checked too.
+				rightClickMenuItems.RemoveAt(i--);
 			}
 		}
 	}
@@ -446,9 +444,9 @@ public class PlayerInput : MonoBehaviour
 		
 		foreach(MenuOptionItem menuItem in rightClickMenuItems)
 		{
-			// Any entry with null action text makes the whole menu use 15 characters as its
+			// Any entry with null action or item text makes the whole menu use 15 characters as its
 			// longest length.
-			if (menuItem.menuStringAction.text == null || menuItem.menuStringAction.text == null)
+			if (menuItem.menuStringAction.text == null || menuItem.menuStringItem.text == null)
 				return 15;
 
 			temp = menuItem.menuStringAction.text.Length + menuItem.menuStringItem.text.Length;
@@ -506,7 +504,7 @@ public class PlayerInput : MonoBehaviour
 		{
 			Vector3 screenPoint = Input.mousePosition;
 			screenPoint.z = Camera.main.nearClipPlane;
-			Vector3 pos = Camera.main.ScreenToWorldPoint(screenPoint);
+			mousePos = Camera.main.ScreenToWorldPoint(screenPoint);
 		}
 		else
 		{

@@ -268,7 +268,7 @@ public class ProgressManager : MonoBehaviour
 
         // This format string must stay identical to the one Load passes to ParseExact, or loading
         // throws.
-        SaveString("teleport_timer_real", GameObject.Find("GAME_SCRIPTS").GetComponent<TeleportManager>().timeStamp.ToString("MM/dd/yyyy HH:mm:ss.fff"));
+        SaveString("teleport_timer_real", GameObject.Find("GAME_SCRIPTS").GetComponent<TeleportManager>().timeStamp.ToString("MM/dd/yyyy HH:mm:ss.fff", CultureInfo.InvariantCulture));
 
         // Equipped
         int index = 0;
@@ -431,9 +431,8 @@ public class ProgressManager : MonoBehaviour
         }
         LoadSceneEntities(player);
         playerHealth.SetCurrentHealth(LoadInt("player_health"));
-        // The cast truncates toward zero. For example, 3.7 becomes 3 and -2.5 becomes -2.
-        int posX = (int)LoadFloat("player_x");
-        int posY = (int)LoadFloat("player_y");
+        float posX = LoadFloat("player_x");
+        float posY = LoadFloat("player_y");
         player.transform.localPosition = new Vector2(posX, posY);
         // The movement target is reset to the loaded position, so the player does not walk toward
         // a target from before the load.

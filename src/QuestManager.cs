@@ -26,9 +26,11 @@ public class QuestManager : MonoBehaviour {
     private void Start() {
         playerInventory = Singleplayer.GetPlayer().GetComponent<Inventory>();
 
-        // AddQuest appends to actualQuestList, so enumerating that same list here throws once it
-        // has any entry; entries must come only from questListMono.
-        foreach (Quest quest in actualQuestList) {
+        // AddQuest appends to actualQuestList, so the quests already in it are taken out and added
+        // back one by one.
+        List<Quest> assignedQuests = new List<Quest>(actualQuestList);
+        actualQuestList.Clear();
+        foreach (Quest quest in assignedQuests) {
             AddQuest(quest);
         }
 
@@ -338,9 +340,8 @@ public class QuestManager : MonoBehaviour {
             finishText += itemRequirement.item.GetComponent<Item>().itemName.ToLower();
         }
 
-        // Instantiating a new GameObject leaves the source object in the scene root as well as the
-        // copy under the quest.
-        GameObject finishTask = Instantiate(new GameObject(), quest.transform);
+        GameObject finishTask = new GameObject();
+        finishTask.transform.SetParent(quest.transform, false);
         QuestTask finish = finishTask.AddComponent<QuestTask>();
         finish.check = true;
         finish.text = finishText;

@@ -205,7 +205,7 @@ public class Resource : MonoBehaviour
     private IEnumerator Regenerate() {
         yield return new WaitForSeconds(regenTime);
         GetComponent<Interactable>().enabled = true;
-        foreach (SpriteRenderer spriteRend in GetComponentsInChildren<SpriteRenderer>()) {
+        foreach (SpriteRenderer spriteRend in GetComponentsInChildren<SpriteRenderer>(true)) {
             spriteRend.gameObject.SetActive(true);
         }
         gameObject.tag = "Interactable";

@@ -17,7 +17,7 @@ public class Singleplayer : MonoBehaviour
 
     public void ReInitializePlayer()
     {
-        GameObject.Instantiate(playerInstance, World.GetTransform());
+        InitializePlayer();
     }
 
     public void InitializePlayer()

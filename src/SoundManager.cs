@@ -86,6 +86,8 @@ public class SoundManager : MonoBehaviour
         switch_option = (AudioClip)Resources.Load("Sounds/custom/menu_select");
         equip = (AudioClip)Resources.Load("Sounds/custom/equip");
         damage_hit = (AudioClip)Resources.Load("Sounds/NPC/beast/mnstr1");
+        rat_squeak = (AudioClip)Resources.Load("Sounds/NPC/rat/squeak");
+        man_hit = (AudioClip)Resources.Load("Sounds/NPC/man/hit");
         smith = (AudioClip)Resources.Load("Sounds/crafting/craft");
         smelt = (AudioClip)Resources.Load("Sounds/crafting/furnace");
         levelup_0 = (AudioClip)Resources.Load("Sounds/skills/levelup_0");
@@ -190,10 +192,9 @@ public class SoundManager : MonoBehaviour
 
     public static void PlaySound(AudioClip audioClip, float pitch)
     {
-        float oldPitch = source1.pitch;
-        source1.pitch = pitch;
-        source1.PlayOneShot(audioClip);
-        source1.pitch = oldPitch;
+        // As in PlayRandomPitch, the pitch stays on source4, so the one-shot plays at it to its end.
+        source4.pitch = pitch;
+        source4.PlayOneShot(audioClip);
     }
 
     /// <summary>

@@ -120,7 +120,7 @@ public class SpawnPoint : MonoBehaviour
         
         // On the first play, entity prefabs are registered with EntityManager before being
         // instantiated.
-        if(item.GetComponent<Entity>() != null && FindObjectOfType<ProgressManager>().FirstTimePlaying)
+        if(item.GetComponent<Entity>() != null)
         {
             // Entities spawned on the first play are registered with the entity manager
             if (FindObjectOfType<ProgressManager>().FirstTimePlaying)

@@ -154,7 +154,7 @@ public class StatsManager : MonoBehaviour
 
     /// <summary>
     /// Each threshold is the previous one times 1.2 plus 80, truncated: level 2 = 80, 3 = 176, 4 =
-    /// 291.
+    /// 291. The highest levels are held at int.MaxValue.
     /// </summary>
     private void GenerateLevelRequirements()
     {
@@ -163,7 +163,7 @@ public class StatsManager : MonoBehaviour
         {
             LevelRequirements.Add(i, offset);
 
-            offset = (int)(offset * 1.20 + 80);
+            offset = (int)System.Math.Min(offset * 1.20 + 80, int.MaxValue);
 
         }
     }

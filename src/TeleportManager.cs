@@ -40,9 +40,9 @@ public class TeleportManager : MonoBehaviour
         Debug.Log("Now: " + System.DateTime.Now);
         Debug.Log("Difference in minutes: " + (System.DateTime.Now - timeStamp).TotalMinutes);
 
-        // Passes once more than 9 minutes have gone by since timeStamp. An unset timeStamp is
+        // Passes once 10 minutes have gone by since timeStamp. An unset timeStamp is
         // DateTime.MinValue, so the first call always passes.
-        if((10 - ((System.DateTime.Now - timeStamp).TotalMinutes)) < 1)
+        if((10 - ((System.DateTime.Now - timeStamp).TotalMinutes)) <= 0)
         {
             teleportingHome = true;
             GameObject player = Singleplayer.GetPlayer();

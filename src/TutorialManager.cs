@@ -43,6 +43,11 @@ public class TutorialManager : MonoBehaviour
 		StartCoroutine(CheckIfZeroQuest());
 	}
 
+	void OnDestroy()
+	{
+		PlayerInput.OnRightClicked -= HasTriedToRightClick;
+	}
+
 	/// <summary>
 	/// After 3 seconds, starts the old man hint if the first quest task is still unfinished.
 	/// </summary>

@@ -43,6 +43,20 @@ public class InteractionJobTests : GameTest
     }
 
     [Fact]
+    public void Job02_Walk_InTheNewPerspective()
+    {
+        PerspectiveManager.newPerspective = true;
+        try
+        {
+            Assert.Contains("player at (3.00, 0.00)", Play("click 3 0", "wait 1"));
+            // Holding the button drag-walks toward the cursor, which stays ahead on the screen as the camera follows.
+            Play("hold Mouse0 3");
+            Assert.True(ExampleGame.Player.transform.position.x > 7, "the drag-walk kept going right");
+        }
+        finally { PerspectiveManager.newPerspective = false; }
+    }
+
+    [Fact]
     public void Job03_HoverAndRightClickMenu()
     {
         string menu = Play("rightclick -3 -2", "wait 0.2");

@@ -170,6 +170,8 @@ public class InteractionRuleTests : GameTest
     public void Equipment_ANewItemInTheSameSlotReplacesTheOld()
     {
         Give("Stone club", "Fishing rod");
+        ItemManager.GetItemByName("Fishing rod").GetComponent<Equipment>().hideOtherSpriteIfHead = false; // a hand slot hides no hair
+        Assert.Equal(0, Worn.GetBonusOfTypeOfEquipmentType(Equipment.BonusType.SlashDamage, Equipment.EquipmentType.Primary));
         Slot(1).MenuAction(Actor, true);
         Slot(2).MenuAction(Actor, true);
 

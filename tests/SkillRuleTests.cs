@@ -58,10 +58,16 @@ public class SkillRuleTests : GameTest
         Play("slotmenu 1", "choose Unequip", "click -4 3", "wait 4", "slot 4"); // after rod, bait, fish
         Assert.Contains("chat: You need a Mining level of 10 to mine this rock", Play("click -7 -2", "wait 4"));
         PlayerStats.Mining.SetExperience(StatsManager.LevelRequirements[10]);
+        GameObject glint = new GameObject("Glint");   // a child sprite, hidden while the rock is spent
+        glint.AddComponent<SpriteRenderer>();
+        glint.transform.SetParent(GameObject.Find("Iron rock").transform, false);
         string iron = Play("click -7 -2", "wait 6");
         Assert.DoesNotContain("Mining level of 10", iron);
         Assert.Contains("Iron ore (", iron);
         Assert.Contains("Pickaxe x1, durability 42/50", iron); // the rock's health is 8
+        Assert.False(glint.activeSelf);
+        Play("wait 10");
+        Assert.True(glint.activeSelf);
     }
 
     [Fact]

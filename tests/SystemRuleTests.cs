@@ -111,4 +111,17 @@ public class SystemRuleTests : GameTest
         Assert.False(pack.HasItem("Mushroom"));
         Assert.True(villager.GetComponent<Health>().currentHealth >= 4, "the mushroom healed 2");
     }
+
+    [Fact]
+    public void Creature_WhoseFeetAreBelowItsMiddle_StaysWhereItIsPut()
+    {
+        GameObject cow = (GameObject)Resources.Load("Prefabs/Entities/Cow");
+        Transform feet = new GameObject("Action taking base").transform;
+        feet.SetParent(cow.transform, false);
+        feet.localPosition = new Vector3(0, -0.5f, 0);
+        cow.GetComponent<NPC>().wander = false;
+        GameObject placed = Object.Instantiate(cow, new Vector3(-10, 10, 0), Quaternion.identity);
+        Play("wait 1");
+        Assert.Equal(new Vector3(-10, 10, 0), placed.transform.position);
+    }
 }

@@ -59,7 +59,7 @@ public class WorldJobTests : GameTest
         game = new ExampleGame();
         game.Build();
         string loaded = Play("wait 0.1");
-        Assert.Contains("player at (4.00, -4.00)", loaded);   // loaded in whole units
+        Assert.Contains("player at (4.50, -4.40)", loaded);
         Assert.Contains("slot 1: Pickaxe x1, durability 50/50, equipped", loaded);
         Assert.Contains("Mining 2 (100/176 xp)", loaded);
         Assert.DoesNotContain("customizing:", loaded);
@@ -104,8 +104,12 @@ public class WorldJobTests : GameTest
         Assert.Contains("chat: You have no Poison orb to cast.", noOrbs);
 
         Play("click -5 5", "wait 6", "click 6 6", "wait 5");
+        SpriteRenderer other = new GameObject("Sprite").AddComponent<SpriteRenderer>();   // another object of that name
         Play("rightclick " + At("Rat"), "choose Attack", "wait 0.5");
-        Assert.NotNull(Object.FindObjectOfType<Orb>());
+        SpriteRenderer own = Object.FindObjectOfType<Orb>().transform.Find("Sprite").GetComponent<SpriteRenderer>();
+        for (int i = 0; i < 60 && own.color.a == 1; i++) game.Run("wait 0.05");
+        Assert.True(own.color.a < 1, "the orb's own sprite fades out as it explodes");
+        Assert.Equal(1f, other.color.a);
         string cast = Play("wait 3");
         Assert.DoesNotContain("Magic 1 (0/80 xp)", cast);
         Assert.Equal(0, Count("Rat"));

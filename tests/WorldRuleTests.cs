@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -32,7 +33,11 @@ public class WorldRuleTests : GameTest
         DateTime afternoon = new DateTime(2024, 5, 1, 15, 30, 0);
         Object.FindObjectOfType<TeleportManager>().timeStamp = afternoon;
         Play("wait 0.1");
+        CultureInfo culture = CultureInfo.CurrentCulture, dotted = (CultureInfo)CultureInfo.InvariantCulture.Clone();
+        dotted.DateTimeFormat.DateSeparator = dotted.DateTimeFormat.TimeSeparator = "."; // a player's own date and time format
+        CultureInfo.CurrentCulture = dotted;
         Save();
+        CultureInfo.CurrentCulture = culture;
 
         Reload();
         stats = Player.GetComponent<Stats>();
@@ -40,8 +45,19 @@ public class WorldRuleTests : GameTest
         Assert.Equal(Enumerable.Range(10, 8), skills.Select(s => s.GetExp()));
         Quest beginning = Object.FindObjectOfType<QuestManager>().actualQuestList.First(q => q.title == "A new beginning");
         Assert.Equal(new[] { true, false, false }, beginning.questTasks.Take(3).Select(t => t.complete));
-        // The ten-minute teleport wait keeps its afternoon start (not twelve hours earlier).
+        // The ten-minute teleport wait keeps its afternoon start (not twelve hours earlier), whatever the culture.
         Assert.Equal(afternoon, Object.FindObjectOfType<TeleportManager>().timeStamp);
+    }
+
+    [Fact]
+    public void SavedEntity_IsNotSpawnedAgainByASpawnPoint()
+    {
+        Save();
+        Reload();
+        SpawnPoint point = new GameObject("Cow spawn point").AddComponent<SpawnPoint>();
+        point.item = (GameObject)Resources.Load("Prefabs/Entities/Cow");
+        Play("wait 0.1");
+        Assert.Single(Object.FindObjectsOfType<Cow>());   // the saved one
     }
 
     [Fact]
@@ -74,6 +90,16 @@ public class WorldRuleTests : GameTest
         var onRat = Enumerable.Range(0, 300).Select(_ => wolf.GetDefendedDamage(2, 5, rat)).ToList();   // no defense
         Assert.All(onRat, d => Assert.InRange(d, 2, 5));
         Assert.Contains(5, onRat);
+    }
+
+    [Fact]
+    public void HealthBar_IsDrawnOverAHurtCreatureAcrossTheWholeScreen()
+    {
+        Health villager = Object.FindObjectsOfType<Health>().First(h => h.GetComponent<Interactable>()?.title == "Villager");
+        villager.transform.position = new Vector3(9, 0, 0);   // about 990 of 1280 pixels across
+        villager.TakeDamage(1);
+        Play("wait 0.02");
+        Assert.Contains(GUI.Drawn, d => d.label == "Red health" && d.rect.x > 900);
     }
 
     [Fact]

@@ -25,6 +25,10 @@ namespace UnityEngine.Networking
         protected static void RegisterSyncListDelegate(Type invokeClass, int cmdHash, CmdDelegate func) { }
     }
 
+    // Marks a method a client asks the server to run; with no network the host is the server and runs it itself.
+    [AttributeUsage(AttributeTargets.Method)]
+    public class CommandAttribute : Attribute { }
+
     public static class NetworkClient
     {
         // False: no client runs.
