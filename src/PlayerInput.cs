@@ -73,7 +73,7 @@ public class PlayerInput : MonoBehaviour
 	
 	public GUISkin customSkin;
 	
-	private GUIStyle blah;
+	private GUIStyle menuButtonStyle;
 	
 	public Texture2D hoverBackground;
 	
@@ -90,10 +90,10 @@ public class PlayerInput : MonoBehaviour
 		playerInv = GetComponent<Inventory>();
 		
 		rightClickMenuItems = new List<MenuOptionItem>();
-		blah = new GUIStyle();
-		blah.richText = true;
+		menuButtonStyle = new GUIStyle();
+		menuButtonStyle.richText = true;
 
-		blah.hover.background = hoverBackground;
+		menuButtonStyle.hover.background = hoverBackground;
 
 		inventoryPanel = GameObject.Find("Canvas").transform.Find ("Inventory Panel").gameObject;
 		canvas = GameObject.Find ("Canvas").GetComponent<Canvas>();
@@ -247,7 +247,7 @@ public class PlayerInput : MonoBehaviour
 		}
 		else
 		{
-			boxPosition 		 = CorrectRecangleOnWorld (new Vector2(mousePosX,mousePosY), boxWidth, boxHeight);
+			boxPosition 		 = CorrectRectangleOnWorld (new Vector2(mousePosX,mousePosY), boxWidth, boxHeight);
 		}
 			
 		GUI.Box(new Rect(boxPosition.x, boxPosition.y, boxWidth, boxHeight), alternativeHoverText);
@@ -293,19 +293,17 @@ public class PlayerInput : MonoBehaviour
 			float y = Camera.main.pixelHeight  - optionMenuPosition.y - 5 + currentMenuItemHeight + firstButtonSpace;
 			
 			
-			Rect buttonRectangle = new Rect (new Rect (x,y,optionsRectangleWidth,menuItemHeight));
+			Rect buttonRectangle = new Rect (x,y,optionsRectangleWidth,menuItemHeight);
 			
-			string stringItemStart = ConvertColorToHtml(menuItem.menuStringAction.color);
-			// The variable names are crossed: each colour tag is paired with its own text in the
-			// two lines below.
-			string stringActionStart = ConvertColorToHtml(menuItem.menuStringItem.color);
+			string actionColorTag = ConvertColorToHtml(menuItem.menuStringAction.color);
+			string itemColorTag = ConvertColorToHtml(menuItem.menuStringItem.color);
 			
-			string menuItemStringItemText		= stringItemStart + menuItem.menuStringAction.text + "</color>";
-			string menuItemStringActionText		= stringActionStart + menuItem.menuStringItem.text + "</color>";
+			string actionText		= actionColorTag + menuItem.menuStringAction.text + "</color>";
+			string itemText		= itemColorTag + menuItem.menuStringItem.text + "</color>";
 			
-			string finalText = menuItemStringItemText + " " + menuItemStringActionText;
+			string finalText = actionText + " " + itemText;
 			
-			if(GUI.Button(buttonRectangle, " " + finalText, blah))
+			if(GUI.Button(buttonRectangle, " " + finalText, menuButtonStyle))
 			{	
 				PressOption(menuItem);
 			}
@@ -327,7 +325,7 @@ public class PlayerInput : MonoBehaviour
 		}
 		else
 		{
-			Splash(Color.red, new Vector2(rightClickMouseClick.x, rightClickMouseClick.y));
+			Splash(Color.red, rightClickMouseClick);
 			player.AttemptInteract(menuItem.gameObj.transform, menuItem.menuAction);
 		}
 
@@ -381,34 +379,34 @@ public class PlayerInput : MonoBehaviour
 
 	Vector2 CorrectRectangleOnCanvas(Vector2 screenPoint, int boxWidth, int boxHeight)
 	{
-		Vector2 mousePosition;
+		Vector2 correctedPosition;
 		
 		
 		if (screenPoint.x + boxWidth	 	> Screen.width)
-			mousePosition.x = Screen.width - boxWidth;
+			correctedPosition.x = Screen.width - boxWidth;
 		else
-			mousePosition.x = screenPoint.x;
+			correctedPosition.x = screenPoint.x;
 		
 		
 		// Keeps the box at least 12 px above the lower edge by raising it to 12 + boxHeight.
 		if (screenPoint.y - boxHeight		 		< 12)
-			mousePosition.y  = 12 + boxHeight;
+			correctedPosition.y  = 12 + boxHeight;
 		else
-			mousePosition.y = screenPoint.y;
+			correctedPosition.y = screenPoint.y;
 		
-		return mousePosition;
+		return correctedPosition;
 	}
 
 	Vector2 CorrectOptionPositionOnCanvas(Vector2 screenPoint, int optionsRectangleWidth)
 	{		
-		int boxHeight = 20 * rightClickMenuItems.Count;
+		int boxHeight = menuItemHeight * rightClickMenuItems.Count;
 			
 		return CorrectRectangleOnCanvas (screenPoint, optionsRectangleWidth, boxHeight);
 	}
 
-	Vector2 CorrectRecangleOnWorld(Vector2 screenPoint, int boxWidth, int boxHeight)
+	Vector2 CorrectRectangleOnWorld(Vector2 screenPoint, int boxWidth, int boxHeight)
 	{
-		Vector2 mousePosition;
+		Vector2 correctedPosition;
 		
 		// Left edge of the inventory panel in screen pixels: its centre minus half its scaled
 		// width, then 3 px of slack.
@@ -418,28 +416,28 @@ public class PlayerInput : MonoBehaviour
 
 		// Boxes shown over the world are pushed left so they stay clear of the inventory panel.
 		if (screenPoint.x + boxWidth	 	> inventoryPanelPosX)
-			mousePosition.x = inventoryPanelPosX - boxWidth;
+			correctedPosition.x = inventoryPanelPosX - boxWidth;
 		else
-			mousePosition.x = screenPoint.x;
+			correctedPosition.x = screenPoint.x;
 		
 		if (screenPoint.y - boxHeight		 		< bottomOfScreen)
-			mousePosition.y  = bottomOfScreen + boxHeight;
+			correctedPosition.y  = bottomOfScreen + boxHeight;
 		else
-			mousePosition.y = screenPoint.y;
+			correctedPosition.y = screenPoint.y;
 		
-		return mousePosition;
+		return correctedPosition;
 	}
 
 	Vector2 CorrectOptionPositionOnWorld(Vector2 screenPoint, int optionsRectangleWidth)
 	{
 		int boxHeight = menuItemHeight * rightClickMenuItems.Count;
 
-		return CorrectRecangleOnWorld (screenPoint, optionsRectangleWidth, boxHeight);
+		return CorrectRectangleOnWorld (screenPoint, optionsRectangleWidth, boxHeight);
 	}
 	
 	int GetLongestOptionInOptions()
 	{
-		int temp;
+		int optionLength;
 		int longestString = 0;
 		
 		foreach(MenuOptionItem menuItem in rightClickMenuItems)
@@ -449,10 +447,10 @@ public class PlayerInput : MonoBehaviour
 			if (menuItem.menuStringAction.text == null || menuItem.menuStringItem.text == null)
 				return 15;
 
-			temp = menuItem.menuStringAction.text.Length + menuItem.menuStringItem.text.Length;
-			if(temp > longestString)
+			optionLength = menuItem.menuStringAction.text.Length + menuItem.menuStringItem.text.Length;
+			if(optionLength > longestString)
 			{
-				longestString = temp;
+				longestString = optionLength;
 			}
 			
 		}
@@ -603,8 +601,8 @@ public class PlayerInput : MonoBehaviour
 
 	private void MenuMove()
 	{
-		Splash(Color.yellow, new Vector2(rightClickMouseClick.x, rightClickMouseClick.y));
-		movement.AttemptMove (new Vector2 (rightClickMouseClick.x, rightClickMouseClick.y));	
+		Splash(Color.yellow, rightClickMouseClick);
+		movement.AttemptMove (rightClickMouseClick);	
 	}
 
 	void HandleRightMouseClick()
@@ -640,7 +638,7 @@ public class PlayerInput : MonoBehaviour
 		{
 			if(hit.transform.tag == "Interactable")
 			{
-				interactables.Add(hit.transform.gameObject as GameObject);
+				interactables.Add(hit.transform.gameObject);
 			}
 			if(hit.transform.tag == "Walkable")
 			{
@@ -648,7 +646,7 @@ public class PlayerInput : MonoBehaviour
 				// floors show one Walk option.
 				if(!hit_walkable) 
 				{
-					interactables.Add(hit.transform.gameObject as GameObject);
+					interactables.Add(hit.transform.gameObject);
 				}
 				hit_walkable = true;
 			}
@@ -704,17 +702,17 @@ public class PlayerInput : MonoBehaviour
 		}
 	}
 
-	void AddCombiningActionToClickMenu(int actionUsingID, GameObject interactGameObject)
+	void AddCombiningActionToClickMenu(int usingItemID, GameObject interactGameObject)
 	{
 		Interactable localInteract = interactGameObject.GetComponent<Interactable>();
 		Craftable localInteractCraft = interactGameObject.GetComponent<Craftable>();
 
-		string usingActionItemName = ItemManager.GetItemNameByID(actionUsingID);
+		string usingItemName = ItemManager.GetItemNameByID(usingItemID);
 
-		Item usingItem = ItemManager.GetItemByID(actionUsingID);
+		Item usingItem = ItemManager.GetItemByID(usingItemID);
 		Action specialCombineAction = new Action(string.Empty, localInteractCraft.Craft, 15, usingItem.useReach);
 
-		AddToRightClickMenu(MakeMenuItem(interactGameObject, specialCombineAction, usingActionItemName + " ->", localInteract.title, Color.yellow, Color.yellow));
+		AddToRightClickMenu(MakeMenuItem(interactGameObject, specialCombineAction, usingItemName + " ->", localInteract.title, Color.yellow, Color.yellow));
 	}
 
 	public MenuOptionItem CreateCancelMenuItem()
@@ -723,9 +721,7 @@ public class PlayerInput : MonoBehaviour
 		cancelAction.SetDirect (true);
 		cancelAction.showInteractingName = false;
 
-		MenuOptionItem cancelMenuItem = MakeMenuItem(this.gameObject, cancelAction, cancelAction.GetName(), string.Empty, Color.white, Color.white);
-
-		return cancelMenuItem;
+		return MakeMenuItem(this.gameObject, cancelAction, cancelAction.GetName(), string.Empty, Color.white, Color.white);
 	}
 
 	public void AddCancelAction()
@@ -741,13 +737,11 @@ public class PlayerInput : MonoBehaviour
 		rightClickMenuItems.Sort(menuItemComparer);
 	}
 
-	public MenuOptionItem MakeMenuItem(GameObject interactGameObject, Action currentAction, string string_1, string string_2, Color string_1_color, Color string_2_color)
+	public MenuOptionItem MakeMenuItem(GameObject interactGameObject, Action currentAction, string actionText, string itemText, Color actionColor, Color itemColor)
 	{
-		MenuOptionItem.MenuOptionText string_1_mo_text = new MenuOptionItem.MenuOptionText(string_1, string_1_color);
-		MenuOptionItem.MenuOptionText string_2_mo_Text = new MenuOptionItem.MenuOptionText(string_2, string_2_color);
-		MenuOptionItem newMenuItem = new MenuOptionItem(interactGameObject, currentAction, string_1_mo_text, string_2_mo_Text, currentAction.priority);
-		
-		return newMenuItem;
+		MenuOptionItem.MenuOptionText actionOption = new MenuOptionItem.MenuOptionText(actionText, actionColor);
+		MenuOptionItem.MenuOptionText itemOption = new MenuOptionItem.MenuOptionText(itemText, itemColor);
+		return new MenuOptionItem(interactGameObject, currentAction, actionOption, itemOption, currentAction.priority);
 	}
 
 	
@@ -784,7 +778,7 @@ public class PlayerInput : MonoBehaviour
 		// Restarts itself first, so every early exit below still leaves the 0.1 s polling running.
 		StartCoroutine(HandleHoverText());
 
-		bool lockLeight = false;
+		bool lengthLocked = false;
 
 		if (EventSystem.current == null)
 				yield break;
@@ -800,14 +794,14 @@ public class PlayerInput : MonoBehaviour
 		
 		RaycastHit2D[]	hits 		= Physics2D.RaycastAll(Camera.main.ScreenToWorldPoint(Input.mousePosition), Vector2.zero);
 		string 			hoverText 	= string.Empty;
-		float 			hoverValue 	= -10;
+		float 			hoverPriority 	= -10;
 		
 		foreach(RaycastHit2D hit in hits)
 		{
 			Transform hitTransform = hit.transform;
 
 			// Until a tagged hit sets a priority, the object's name is the hover text.
-			if(hoverValue <= 0)
+			if(hoverPriority <= 0)
 			{
 				hoverText = hitTransform.name;
 				alternativeHoverText = hitTransform.name;
@@ -815,18 +809,18 @@ public class PlayerInput : MonoBehaviour
 			
 			// Walkable is priority 1 and NO-PLAYER 1.5, so they blank the text only over lower
 			// ones; interactables beat them by their top action priority.
-			if(hitTransform.tag == "Walkable" && hoverValue < 1)
+			if(hitTransform.tag == "Walkable" && hoverPriority < 1)
 			{
 				hoverText = string.Empty;
 				alternativeHoverText = string.Empty;
-				hoverValue = 1;
+				hoverPriority = 1;
 			}
 			
-			if(hitTransform.tag == "NO-PLAYER" && hoverValue < 1.5f)
+			if(hitTransform.tag == "NO-PLAYER" && hoverPriority < 1.5f)
 			{
 				hoverText = string.Empty;
 				alternativeHoverText = string.Empty;
-				hoverValue = 1.5f;
+				hoverPriority = 1.5f;
 			}
 			
 			if(hitTransform.tag == "Interactable")
@@ -843,11 +837,11 @@ public class PlayerInput : MonoBehaviour
 					using_specific_item = true;
 				}
 				
-				if(hoverValue < localInteract.GetHighestPriorityAction().priority)
+				if(hoverPriority < localInteract.GetHighestPriorityAction().priority)
 				{
 					itemName += localInteract.hoverText;
 					
-					hoverValue = localInteract.GetHighestPriorityAction().priority;
+					hoverPriority = localInteract.GetHighestPriorityAction().priority;
 
 					if (using_specific_item)
 					{
@@ -869,12 +863,12 @@ public class PlayerInput : MonoBehaviour
 					trueHoverLength = fullHoverText.Length;
 					// Keeps the length without colour tags, so the width is not taken from the
 					// tagged string below.
-					lockLeight = true;
+					lengthLocked = true;
 				}
 			}
 		}
 
-		if(!lockLeight)
+		if(!lengthLocked)
 			trueHoverLength = hoverText.Length;
 		
 		alternativeHoverText = hoverText;
@@ -885,7 +879,7 @@ public class PlayerInput : MonoBehaviour
 		if(OnClicked != null)
 			OnClicked(pos);
 
-		GameObject splashClone = Instantiate(splash) as GameObject;
+		GameObject splashClone = Instantiate(splash);
 		splashClone.transform.position = pos;
 		splashClone.GetComponent<SpriteRenderer>().color = color;
 	}
