@@ -34,7 +34,7 @@ public class EarthMovement : MonoBehaviour
 
     public PositionSorting positionSorting;
     public LivingAnimation livingAnimator;
-    private SpriteRenderer rendererer;
+    private SpriteRenderer spriteRenderer;
 
     private Player player;
     private NPC npc;
@@ -54,7 +54,7 @@ public class EarthMovement : MonoBehaviour
         positionSorting = GetComponent<PositionSorting>();
         livingAnimator = GetComponent<LivingAnimation>();
 
-        rendererer = GetComponent<SpriteRenderer>();
+        spriteRenderer = GetComponent<SpriteRenderer>();
         player = GetComponent<Player>();
         npc = GetComponent<NPC>();
 
@@ -90,7 +90,7 @@ public class EarthMovement : MonoBehaviour
     {
         yield return new WaitForSeconds(0.2f);
 
-        if (rendererer.isVisible)
+        if (spriteRenderer.isVisible)
         {
             HandleTravelAnimations();
         }
@@ -105,7 +105,7 @@ public class EarthMovement : MonoBehaviour
     IEnumerator UpdateGround()
     {
         yield return new WaitForSeconds(1f);
-        if (rendererer.isVisible)
+        if (spriteRenderer.isVisible)
         {
             // With no Walkable ground under the feet, the old ground and speed are kept rather
             // than reset.
@@ -157,19 +157,19 @@ public class EarthMovement : MonoBehaviour
     /// </summary>
     private void Update()
     {
-        bool npcMusicInteraction = false;
+        bool playerInSpawnArea = false;
         if (npc != null)
         {
             if (player == null)
             {
                 if (!npc.OutOfSpawnArea(playerTransform.position))
                 {
-                    npcMusicInteraction = true;
+                    playerInSpawnArea = true;
                 }
             }
         }
 
-        if (rendererer.isVisible || (npcMusicInteraction) || Vector2.Distance(transform.position, playerTransform.position) < 25f) // TRIPLE OPTIMIZATION
+        if (spriteRenderer.isVisible || (playerInSpawnArea) || Vector2.Distance(transform.position, playerTransform.position) < 25f) // TRIPLE OPTIMIZATION
         {
             MoveTowardsTarget();
         }
@@ -187,8 +187,7 @@ public class EarthMovement : MonoBehaviour
     {
         if (canMove)
         {
-            Vector2 targetPosition = syncTarget;
-            targetPosition = target;
+            Vector2 targetPosition = target;
 
             // Steps at most actualSpeed times the frame time, so a target that is reached is never
             // overshot.
@@ -229,19 +228,13 @@ public class EarthMovement : MonoBehaviour
         Vector2 footToPossibleTarget = possibleTarget - (Vector2)feet.transform.position;
         Vector2 startPosition = (Vector2)feet.transform.position + (footToPossibleTarget.normalized * 0.1f);
 
-        float x1 = startPosition.x;
-        float y1 = startPosition.y;
-        Vector2 rayStart = new Vector2(x1, y1);
+        Vector2 rayStart = startPosition;
+        Vector2 rayDirection = possibleTarget - startPosition;
 
-        float x2 = possibleTarget.x;
-        float y2 = possibleTarget.y;
-
-        Vector2 rayDirection = new Vector2(x2 - x1, y2 - y1);
-
-        RaycastHit2D[] abc = Physics2D.RaycastAll(rayStart, rayDirection, Vector2.Distance(rayStart, possibleTarget));
+        RaycastHit2D[] hits = Physics2D.RaycastAll(rayStart, rayDirection, Vector2.Distance(rayStart, possibleTarget));
         Debug.DrawRay(rayStart, rayDirection);
 
-        foreach (RaycastHit2D hit in abc)
+        foreach (RaycastHit2D hit in hits)
         {
             if (hit.transform.tag == "NO-PLAYER")
             {

@@ -31,7 +31,7 @@ public class Enemy : MonoBehaviour, IAttackable
         return minAttack;
     }
 
-    public void DamageAfterMath(CombatEntity cmb, int dmg)
+    public void DamageAfterMath(CombatEntity foe, int damage)
     {
     }
 

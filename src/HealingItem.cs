@@ -23,19 +23,19 @@ public class HealingItem : Item
 
     private void Start()
     {
-        string method = "";
+        string actionName = "";
 
         if (healingType==HealingType.food)
         {
-            method = "Eat";
+            actionName = "Eat";
         }
 
         if (healingType== HealingType.potion)
         {
-            method = "Drink";
+            actionName = "Drink";
         }
 
-        AddInventoryAction(method, Consume, 25);
+        AddInventoryAction(actionName, Consume, 25);
     }
 
     /// <summary>

@@ -7,7 +7,7 @@ public interface IAttackable {
     void Attack();
     int GetMaxAttackPower();
     int GetMinAttackPower();
-    void DamageAfterMath(CombatEntity cmb, int dmg);
+    void DamageAfterMath(CombatEntity foe, int damage);
     int GetDefense();
     void ChooseAttack(Transform other);
 }

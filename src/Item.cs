@@ -71,7 +71,7 @@ public class Item : Craftable
     /// </summary>
     public void Use(Actor actor)
     {
-        ((Actor)actor).UseItem(this);
+        actor.UseItem(this);
 
         if (actor.GetComponent<Player>() == null)
         {
@@ -119,10 +119,10 @@ public class Item : Craftable
     {
         Action actionScript = new Action(name, action, priority, ranged, resetUsing);
 
-        MenuOptionItem.MenuOptionText title1 = new MenuOptionItem.MenuOptionText(actionScript.GetName(), Color.white);
-        MenuOptionItem.MenuOptionText title2 = new MenuOptionItem.MenuOptionText(this.itemName, Color.yellow);
+        MenuOptionItem.MenuOptionText actionTitle = new MenuOptionItem.MenuOptionText(actionScript.GetName(), Color.white);
+        MenuOptionItem.MenuOptionText itemTitle = new MenuOptionItem.MenuOptionText(this.itemName, Color.yellow);
 
-        AddInventoryAction(new MenuOptionItem(gameObject, actionScript, title1, title2, priority));
+        AddInventoryAction(new MenuOptionItem(gameObject, actionScript, actionTitle, itemTitle, priority));
     }
 
 }

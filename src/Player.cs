@@ -187,11 +187,11 @@ public class Player : MonoBehaviour, IAttackable
 
   public int GetMaxAttackPower()
   {
-    float aFloat = GetComponent<Stats>().Attack.level;
+    float attackRoll = GetComponent<Stats>().Attack.level;
 
     // Rolls between two thirds of the level and the level, plus one. Example: level 6 rolls 4 to
     // 6, then 5 to 7 after the +1.
-    aFloat = UnityEngine.Random.Range((aFloat / 1.5f), aFloat) + 1;
+    attackRoll = UnityEngine.Random.Range((attackRoll / 1.5f), attackRoll) + 1;
 
     float slashBonus = GetComponent<PlayerEquipment>().GetTotalBonusOfType(Equipment.BonusType.SlashDamage);
 
@@ -200,7 +200,7 @@ public class Player : MonoBehaviour, IAttackable
 
     int slashInt = Mathf.RoundToInt(randomSlashBonus);
 
-    int attackInt = Mathf.RoundToInt(aFloat);
+    int attackInt = Mathf.RoundToInt(attackRoll);
 
     return attackInt + slashInt;
   }
@@ -225,11 +225,11 @@ public class Player : MonoBehaviour, IAttackable
     return minBonus + (GetComponent<Stats>().Attack.GetLevel() / 2);
   }
 
-  public void DamageAfterMath(CombatEntity cmb, int damage)
+  public void DamageAfterMath(CombatEntity foe, int damage)
   {
     // XP scales with target level and damage; zero damage gives zero XP but still calls
     // IncreaseExperience.
-    float xp = cmb.combatLevel * 0.4f * damage;
+    float xp = foe.combatLevel * 0.4f * damage;
     // Spread of plus or minus 10%. Example: level 5 and damage 3 give 6, so 5.4 to 6.6, truncated
     // by the int cast.
     float randomXP = UnityEngine.Random.Range(xp - xp/10, xp + xp/10);

@@ -132,7 +132,7 @@ public class SpawnPoint : MonoBehaviour
             }
         }
 
-        GameObject go = Instantiate(item, parent) as GameObject;
+        GameObject go = Instantiate(item, parent);
         // The rotation is reset so the prefab's own rotation is discarded.
         go.transform.rotation = Quaternion.Euler(0, 0, 0);
         go.transform.position = pos;
@@ -152,8 +152,8 @@ public class SpawnPoint : MonoBehaviour
         spawnable.spawnSource = this;
 
         // Pair with spawning again on pickup
-        ItemOnGround iog = go.GetComponent<ItemOnGround>();
+        ItemOnGround itemOnGround = go.GetComponent<ItemOnGround>();
         // Picking up the item starts this point's respawn timer.
-        iog.OnTaken += spawnable.ActivateSpawner;
+        itemOnGround.OnTaken += spawnable.ActivateSpawner;
     }
 }

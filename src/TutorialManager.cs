@@ -278,47 +278,47 @@ public class TutorialManager : MonoBehaviour
 	/// <summary>
 	/// Each half of the blink waits 0.3s and then fades for 0.3s, so one full blink takes 0.6s.
 	/// </summary>
-	public void Blink(Image statsButton)
+	public void Blink(Image button)
 	{
-		StartCoroutine(HideButton(statsButton));
+		StartCoroutine(HideButton(button));
 	}
 
-	IEnumerator HideButton(Image statsButton)
+	IEnumerator HideButton(Image button)
 	{
 		yield return new WaitForSeconds(0.3f);
-		if (statsButton.gameObject.activeInHierarchy)
+		if (button.gameObject.activeInHierarchy)
 		{
 			// The button's first child must carry an Image, which fades along with the button.
-			statsButton.transform.GetChild(0).GetComponent<Image>().CrossFadeAlpha(0, 0.3f, true);
-			statsButton.CrossFadeAlpha(0, 0.3f, true);
+			button.transform.GetChild(0).GetComponent<Image>().CrossFadeAlpha(0, 0.3f, true);
+			button.CrossFadeAlpha(0, 0.3f, true);
 		}
-		StartCoroutine(ShowButton(statsButton));
+		StartCoroutine(ShowButton(button));
 	}
 
-	IEnumerator ShowButton(Image statsButton)
+	IEnumerator ShowButton(Image button)
 	{
 		yield return new WaitForSeconds(0.3f);
-		if (statsButton.gameObject.activeInHierarchy)
+		if (button.gameObject.activeInHierarchy)
 		{
-			statsButton.transform.GetChild(0).GetComponent<Image>().CrossFadeAlpha(1, 0.3f, true);
-			statsButton.CrossFadeAlpha(1, 0.3f, true);
+			button.transform.GetChild(0).GetComponent<Image>().CrossFadeAlpha(1, 0.3f, true);
+			button.CrossFadeAlpha(1, 0.3f, true);
 		}
 
 		// Blinking repeats only for Stats_btn, Inventory_btn and Quest_btn, until their matching
 		// flag is set. Buttons with any other name blink once.
-		if (!shownStats && statsButton.gameObject.name == "Stats_btn")
+		if (!shownStats && button.gameObject.name == "Stats_btn")
 		{
-			StartCoroutine(HideButton(statsButton));
+			StartCoroutine(HideButton(button));
 		}
 		
-		if (!shownInventory && statsButton.gameObject.name == "Inventory_btn")
+		if (!shownInventory && button.gameObject.name == "Inventory_btn")
 		{
-			StartCoroutine(HideButton(statsButton));
+			StartCoroutine(HideButton(button));
 		}
 		
-		if (!shownQuest && statsButton.gameObject.name == "Quest_btn")
+		if (!shownQuest && button.gameObject.name == "Quest_btn")
 		{
-			StartCoroutine(HideButton(statsButton));
+			StartCoroutine(HideButton(button));
 		}
 	}
 

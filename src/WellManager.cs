@@ -23,16 +23,16 @@ public class WellManager : MonoBehaviour {
         panel.SetActive(true);
     }
 
-    public void GainExp(string level) {
+    public void GainExp(string skillName) {
         // Without coins the panel just closes, and nothing is spent or granted.
         if (!Singleplayer.GetPlayer().GetComponent<Inventory>().HasItem(ItemManager.GetItemByName("Coins").GetID())) {
             panel.SetActive(false);
             return;
         }
-        // The coin is taken before the switch, so a level name that matches no case still costs
+        // The coin is taken before the switch, so a skill name that matches no case still costs
         // it.
         Singleplayer.GetPlayer().GetComponent<Inventory>().RemoveItemByID(ItemManager.GetItemByName("Coins").GetID());
-        switch (level) {
+        switch (skillName) {
             case "Attack":
                 playerStats.Attack.IncreaseExperience(100);
                 break;
