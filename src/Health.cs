@@ -19,7 +19,7 @@ public class Health : MonoBehaviour
     /// Counts half-second ticks; set to 10 on each hit or heal, so the bar hides about 5 seconds
     /// after the last hit.
     /// </summary>
-    int timeSinceLastHit = 10;
+    int healthBarTicksLeft = 10;
     GameObject hitSplash;
     Texture green;
 
@@ -112,7 +112,7 @@ public class Health : MonoBehaviour
             return;
         }
 
-        timeSinceLastHit = 10;
+        healthBarTicksLeft = 10;
 
         currentHealth += amount;
 
@@ -135,21 +135,21 @@ public class Health : MonoBehaviour
     /// Deals damage every second and continues with chance 7 in 9, since Range(1, 10) on ints
     /// yields 1 to 9 and only 1 or 2 stop it.
     /// </summary>
-    IEnumerator PoisonDamage(int v)
+    IEnumerator PoisonDamage(int damage)
     {
         yield return new WaitForSeconds(1);
 
         // Ticks on a dead creature do no damage but the chain still rolls to continue.
         if (currentHealth > 0)
         {
-            TakeDamage(v, Color.green);
+            TakeDamage(damage, Color.green);
         }
 
         int random = UnityEngine.Random.Range(1, 10);
 
         if (random > 2)
         {
-            StartCoroutine(PoisonDamage(v));
+            StartCoroutine(PoisonDamage(damage));
         }
         else
         {
@@ -184,7 +184,7 @@ public class Health : MonoBehaviour
             HitSplash("Block", Color.white);
         }
 
-        timeSinceLastHit = 10;
+        healthBarTicksLeft = 10;
         displayHealthBar = true;
         currentHealth -= amount;
 
@@ -219,7 +219,7 @@ public class Health : MonoBehaviour
         // Start.
         hitSplash = GameObject.Find("GAME_SCRIPTS").GetComponent<CombatManager>().hitSplash;
 
-        GameObject splash = Instantiate(hitSplash) as GameObject; ;
+        GameObject splash = Instantiate(hitSplash);
         splash.transform.SetParent(GameObject.Find("Canvas").transform);
         Text damageIndicator = splash.transform.Find("DamageIndicator").GetComponent<Text>();
         damageIndicator.text = text;
@@ -283,9 +283,9 @@ public class Health : MonoBehaviour
     IEnumerator Tick()
     {
         yield return new WaitForSeconds(0.5f);
-        timeSinceLastHit--;
+        healthBarTicksLeft--;
 
-        if (timeSinceLastHit <= 0)
+        if (healthBarTicksLeft <= 0)
         {
             displayHealthBar = false;
         }

@@ -23,14 +23,14 @@ public class ItemOnGround : MonoBehaviour
         item = new ItemContainer(itemContainer.itemID, itemContainer.quantity, itemContainer.durability);
     }
 
-    void InitalizeSpawnable()
+    void InitializeSpawnable()
     {
         spawnable = gameObject.AddComponent<Spawnable>();
     }
 
     void SetVisuals()
     {
-        SpriteRenderer renderer = gameObject.AddComponent<SpriteRenderer>() as SpriteRenderer;
+        SpriteRenderer renderer = gameObject.AddComponent<SpriteRenderer>();
 
         SpriteRenderer referenceRenderer = itemReference.GetItemImage();
 
@@ -43,7 +43,7 @@ public class ItemOnGround : MonoBehaviour
         // with 0.5 and a 2-unit sprite the scale is 0.25.
         float spriteSize = renderer.sprite.bounds.size.x;
         gameObject.transform.localScale =
-            new Vector3(1 * itemReference.sizeFactor / spriteSize, 1 * itemReference.sizeFactor / spriteSize, 1);
+            new Vector3(itemReference.sizeFactor / spriteSize, itemReference.sizeFactor / spriteSize, 1);
 
         transform.rotation = Quaternion.Euler(0, 0, 0);
 
@@ -67,7 +67,7 @@ public class ItemOnGround : MonoBehaviour
         gameObject.name = itemReference.GetTitle() + "(x" + item.quantity + ") @" + transform.position;
 
         InitializeInteractable();
-        InitalizeSpawnable();
+        InitializeSpawnable();
         SetVisuals();
         SetCollider();
         SetMiniMapIcon();
@@ -84,7 +84,7 @@ public class ItemOnGround : MonoBehaviour
     {
         gameObject.tag = "Interactable";
 
-        interactable = gameObject.AddComponent<Interactable>() as Interactable;
+        interactable = gameObject.AddComponent<Interactable>();
         interactable.title = itemReference.itemName;
         interactable.interactRadius = 1f;
         interactable.actions.Add(new Action("Take", new Action.Method(Take), 10));
@@ -93,7 +93,7 @@ public class ItemOnGround : MonoBehaviour
 
     void SetCollider()
     {
-        CircleCollider2D collider2D = gameObject.AddComponent<CircleCollider2D>() as CircleCollider2D;
+        CircleCollider2D collider2D = gameObject.AddComponent<CircleCollider2D>();
         collider2D.isTrigger = true;
         // Enlarges the default radius by 30% to make pickup easier.
         collider2D.radius = collider2D.radius * 1.3f;
@@ -101,7 +101,7 @@ public class ItemOnGround : MonoBehaviour
 
     void HandlePositionSorting()
     {
-        PositionSorting positionSorting = gameObject.AddComponent<PositionSorting>() as PositionSorting;
+        PositionSorting positionSorting = gameObject.AddComponent<PositionSorting>();
         positionSorting.offset = -100;
     }
 
@@ -124,7 +124,7 @@ public class ItemOnGround : MonoBehaviour
     {
         GameObject shadowPrefab = FindObjectOfType<ItemManager>().itemShadow;
 
-        GameObject shadow = Instantiate(shadowPrefab, transform) as GameObject;
+        GameObject shadow = Instantiate(shadowPrefab, transform);
         shadow.transform.localPosition = new Vector2(0, -0.35f);
         shadow.transform.rotation = Quaternion.Euler(0, 0, 0);
 

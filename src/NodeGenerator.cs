@@ -17,8 +17,8 @@ public class NodeGenerator : MonoBehaviour {
                 // Row-major index: (3, 7) is slot 37.
                 nodes[i * 10 + j] = new Node(i, j);
                 // Range yields 0 to 9; values 3 to 9 make grass, about 70%.
-                int test = Random.Range(0, 10);
-                if (test > 2)
+                int roll = Random.Range(0, 10);
+                if (roll > 2)
                 {
                     nodes[i * 10 + j].nodeObject = Instantiate(grassNode);
                 }

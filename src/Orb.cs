@@ -44,23 +44,23 @@ public class Orb : MonoBehaviour{
 		Destroy (gameObject);
 	}
 
-	void Explode(GameObject target){
+	void Explode(GameObject hitTarget){
 		// A target already at zero health only gets the fade-out, with no damage, effects or
 		// experience.
-		if (target.GetComponent<Health> ().currentHealth == 0) {
+		if (hitTarget.GetComponent<Health> ().currentHealth == 0) {
 			StartCoroutine(Explode());
 		}
 		else{
-			if (poison && target.GetComponent<Cow>() != null) {
-				target.GetComponent<Living>().ReColorTarget(-0.3f,0.3f,-.3f);
-				target.GetComponent<Cow>().toxic = true;
+			if (poison && hitTarget.GetComponent<Cow>() != null) {
+				hitTarget.GetComponent<Living>().ReColorTarget(-0.3f,0.3f,-.3f);
+				hitTarget.GetComponent<Cow>().toxic = true;
 				// A poisoned Cow is only marked toxic and takes no damage.
 				StartCoroutine(Explode());
 				return;
 			}
-			if(curse && target.GetComponent<Spawnable>() != null){
-				target.GetComponent<Living>().ReColorTarget(0.2f,-0.5f,0.3f);
-				target.GetComponent<Living>().cursed = true;
+			if(curse && hitTarget.GetComponent<Spawnable>() != null){
+				hitTarget.GetComponent<Living>().ReColorTarget(0.2f,-0.5f,0.3f);
+				hitTarget.GetComponent<Living>().cursed = true;
 			}
 			// The accuarcy value is the lower bound of the damage roll and maxDamage the upper.
 			float damage = Random.Range(accuarcy,maxDamage);
@@ -74,14 +74,14 @@ public class Orb : MonoBehaviour{
 				bonus += caster.GetComponent<CombatEntity>().slashPower;
 			}
 			int total = Mathf.RoundToInt(damage + bonus);
-			total = caster.GetComponent<CombatEntity>().GetDefendedDamage(total,total,target.GetComponent<CombatEntity>());
+			total = caster.GetComponent<CombatEntity>().GetDefendedDamage(total,total,hitTarget.GetComponent<CombatEntity>());
 			
 			Debug.Log("caster:"+caster);
 			Debug.Log("casterstats:"+stats);
 			if(stats != null){
 				// Example: total 10 against combat level 5 gives (int)(10 * 2 * 1.1) = 22
 				// experience.
-				stats.Magic.IncreaseExperience((int)(total * (target.GetComponent<CombatEntity>().combatLevel * 0.4f) * 1.1f));}
+				stats.Magic.IncreaseExperience((int)(total * (hitTarget.GetComponent<CombatEntity>().combatLevel * 0.4f) * 1.1f));}
 
 			
 
@@ -90,31 +90,31 @@ public class Orb : MonoBehaviour{
 
 			if(total > 0){
 				SoundManager.PlaySound(explodeSound);
-				target.GetComponent<Health>().TakeDamage(total);
+				hitTarget.GetComponent<Health>().TakeDamage(total);
 				if(poison){
-					target.GetComponent<Living>().ReColorTarget(-0.5f,0.5f,-.5f);
-					target.GetComponent<Health>().Poison(1 + (int)bonus);
+					hitTarget.GetComponent<Living>().ReColorTarget(-0.5f,0.5f,-.5f);
+					hitTarget.GetComponent<Health>().Poison(1 + (int)bonus);
 				}
 				if(AOE){
-					Collider2D[] hitColliders = Physics2D.OverlapCircleAll(target.transform.position, 5);
+					Collider2D[] hitColliders = Physics2D.OverlapCircleAll(hitTarget.transform.position, 5);
 					Debug.Log("enemies nearby: " + hitColliders.Length);
 					foreach(Collider2D hit in hitColliders){
-						if(hit.GetComponent<Enemy>() != null && hit.gameObject != target){
+						if(hit.GetComponent<Enemy>() != null && hit.gameObject != hitTarget){
 							// Each other enemy within radius 5 takes two less than the main hit.
 							hit.GetComponent<Health>().TakeDamage(total - 2);
 							caster.GetComponent<CombatEntity>().TriggerAgression(hit.gameObject.transform);
 							if(stats != null){
 								// Splash experience is scaled by the main target's combat level,
 								// not the splashed enemy's.
-								stats.Magic.IncreaseExperience((int)(total * (target.GetComponent<CombatEntity>().combatLevel * 0.6f) * 1f));
+								stats.Magic.IncreaseExperience((int)(total * (hitTarget.GetComponent<CombatEntity>().combatLevel * 0.6f)));
 							}
 						}
 					}
 				}
 				if(ice){
-					target.GetComponent<Living>().ReColorTarget(-0.5f,-0.5f,0.5f);
-					target.GetComponent<EarthMovement>().baseSpeed = 0.2f;
-					target.GetComponent<Living>().UnFreezeStartTimer();
+					hitTarget.GetComponent<Living>().ReColorTarget(-0.5f,-0.5f,0.5f);
+					hitTarget.GetComponent<EarthMovement>().baseSpeed = 0.2f;
+					hitTarget.GetComponent<Living>().UnFreezeStartTimer();
 				}
 			}else{
 				SoundManager.PlaySound(failSound);

@@ -9,8 +9,8 @@ public class PlayerEquipment : MonoBehaviour
   private Living living;
   private Stats stats;
 
-  private TutorialManager tm;
-  private int stoneclubid;
+  private TutorialManager tutorialManager;
+  private int stoneClubID;
 
   [System.Serializable]
   public class EquipmentData
@@ -27,8 +27,8 @@ public class PlayerEquipment : MonoBehaviour
     living = GetComponent<Living>();
     stats = GetComponent<Stats>();
     // Cached once so DecreaseDurabilityOf can spot the stone club for the tutorial warning.
-    stoneclubid = ItemManager.GetItemByName("Stone club").GetComponent<Item>().ID;
-    tm = FindObjectOfType<TutorialManager>();
+    stoneClubID = ItemManager.GetItemByName("Stone club").GetComponent<Item>().ID;
+    tutorialManager = FindObjectOfType<TutorialManager>();
   }
 
   /// <summary>
@@ -248,9 +248,9 @@ public class PlayerEquipment : MonoBehaviour
     Equip(inventory.GetFirstItemContainerByID(id));
   }
 
-  public void Equip(ItemContainer equipment)
+  public void Equip(ItemContainer itemContainer)
   {
-    Equip(equipment, true);
+    Equip(itemContainer, true);
   }
 
   /// <summary>
@@ -402,9 +402,9 @@ public class PlayerEquipment : MonoBehaviour
       }
 
       // Under 15 durability the stone club warns through the tutorial on every further point lost.
-      if (equippingID == stoneclubid && equippingItem.durability < 15)
+      if (equippingID == stoneClubID && equippingItem.durability < 15)
       {
-        tm.WarnDurabilityOnStoneClub();
+        tutorialManager.WarnDurabilityOnStoneClub();
       }
     }
     // Runs even when the loop breaks, so the slot panel shows both wear and breakage.

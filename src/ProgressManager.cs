@@ -55,7 +55,7 @@ public class ProgressManager : MonoBehaviour
     /// Must run before any key is built: it sets loadKey and caches the components that every save
     /// and load step reads.
     /// </summary>
-    void GetShitFromPlayer(GameObject player)
+    void GatherFromPlayer(GameObject player)
     {
         if (GameObject.Find("API") != null)
         {
@@ -147,16 +147,16 @@ public class ProgressManager : MonoBehaviour
 
     void SavePlayerInventory()
     {
-        int numberOfItems = 0;
+        int slotIndex = 0;
         // Keys use slot position, and LoadItems reads them back by slot index up to the
         // inventory's maxSlots.
         foreach (ItemContainer container in playerInventory.itemList)
         {
-            SaveInt("player_inventory_itemContainer_" + numberOfItems + "_id", container.itemID);
-            SaveInt("player_inventory_itemContainer_" + numberOfItems + "_x", container.quantity);
-            SaveInt("player_inventory_itemContainer_" + numberOfItems + "_dur", container.durability);
+            SaveInt("player_inventory_itemContainer_" + slotIndex + "_id", container.itemID);
+            SaveInt("player_inventory_itemContainer_" + slotIndex + "_x", container.quantity);
+            SaveInt("player_inventory_itemContainer_" + slotIndex + "_dur", container.durability);
 
-            numberOfItems++;
+            slotIndex++;
         }
     }
 
@@ -213,13 +213,13 @@ public class ProgressManager : MonoBehaviour
 
     public void SavePlayer(GameObject gameObject)
     {
-        GetShitFromPlayer(gameObject);
+        GatherFromPlayer(gameObject);
         SavePlayerInventory();
     }
 
     public void Save(GameObject player)
     {
-        GetShitFromPlayer(player);
+        GatherFromPlayer(player);
 
         //save entities in scene
         SavePlayerInventory();
@@ -233,11 +233,11 @@ public class ProgressManager : MonoBehaviour
         SaveInt("player_health", playerHealth.currentHealth);
         SaveFloat("player_x", player.transform.localPosition.x);
         SaveFloat("player_y", player.transform.localPosition.y);
-        CharacterCustomizing IcanHazCustomizing = FindObjectOfType<CharacterCustomizing>();
+        CharacterCustomizing characterCustomizing = FindObjectOfType<CharacterCustomizing>();
 
-        SaveInt("player_hairIndex", IcanHazCustomizing.hairIndex);
-        SaveInt("player_beardIndex", IcanHazCustomizing.beardIndex);
-        SaveString("player_hairColor", ColorUtility.ToHtmlStringRGB(IcanHazCustomizing.hairColor));
+        SaveInt("player_hairIndex", characterCustomizing.hairIndex);
+        SaveInt("player_beardIndex", characterCustomizing.beardIndex);
+        SaveString("player_hairColor", ColorUtility.ToHtmlStringRGB(characterCustomizing.hairColor));
 
         //exp
         SaveInt("attack_exp", playerStats.Attack.GetExp());
@@ -316,13 +316,13 @@ public class ProgressManager : MonoBehaviour
 
     void SaveInventory(Inventory entityInventory, int entityIndex)
     {
-        int numberOfItems = 0;
+        int slotIndex = 0;
         foreach (ItemContainer container in entityInventory.itemList)
         {
-            SaveIntToScene("entity_" + entityIndex + "_slot_" + numberOfItems + "_id", container.itemID);
-            SaveIntToScene("entity_" + entityIndex + "_slot_" + numberOfItems + "_x", container.quantity);
-            SaveIntToScene("entity_" + entityIndex + "_slot_" + numberOfItems + "_dur", container.durability);
-            numberOfItems++;
+            SaveIntToScene("entity_" + entityIndex + "_slot_" + slotIndex + "_id", container.itemID);
+            SaveIntToScene("entity_" + entityIndex + "_slot_" + slotIndex + "_x", container.quantity);
+            SaveIntToScene("entity_" + entityIndex + "_slot_" + slotIndex + "_dur", container.durability);
+            slotIndex++;
         }
     }
 
@@ -382,8 +382,8 @@ public class ProgressManager : MonoBehaviour
                 // Prefab default contents are cleared first. Saved items are then filled in a
                 // frame later by LoadItems.
                 entityInventory.EmptyAllContainers();
-                string initInv_itemKey = "entity_" + i + "_slot_";
-                StartCoroutine(LoadItems(entityInventory, initInv_itemKey, true));
+                string slotKeyPrefix = "entity_" + i + "_slot_";
+                StartCoroutine(LoadItems(entityInventory, slotKeyPrefix, true));
             }
 
             bush bush = entityGameObject.GetComponent<bush>();
@@ -406,7 +406,7 @@ public class ProgressManager : MonoBehaviour
 
     public void Load(GameObject player)
     {
-        GetShitFromPlayer(player);
+        GatherFromPlayer(player);
 
         // The realm must be set before any FromScene key is used.
         entityRealm = LoadInt("entityRealm");
@@ -439,17 +439,17 @@ public class ProgressManager : MonoBehaviour
         playerMovement.target = player.transform.position;
 
         //hair/beard
-        CharacterCustomizing IcanHazCustomizing = FindObjectOfType<CharacterCustomizing>();
+        CharacterCustomizing characterCustomizing = FindObjectOfType<CharacterCustomizing>();
 
-        IcanHazCustomizing.ChangeHair(LoadInt("player_hairIndex"));
-        IcanHazCustomizing.ChangeBeardByIndex(LoadInt("player_beardIndex"));
+        characterCustomizing.ChangeHair(LoadInt("player_hairIndex"));
+        characterCustomizing.ChangeBeardByIndex(LoadInt("player_beardIndex"));
 
         Color parsedColor = Color.black;
         // Colors are stored as RGB hex without '#'. If parsing fails, the current hair color is
         // kept.
         if (ColorUtility.TryParseHtmlString("#" + LoadString("player_hairColor"), out parsedColor))
         {
-            IcanHazCustomizing.ChangeHairColor(parsedColor);
+            characterCustomizing.ChangeHairColor(parsedColor);
         }
 
         //exp
@@ -534,10 +534,10 @@ public class ProgressManager : MonoBehaviour
         for (int i = 0; i < 10; i++)
         {
             string key = "equipping_" + i;
-            int value = LoadInt(key);
-            if (value != 0)
+            int itemID = LoadInt(key);
+            if (itemID != 0)
             {
-                playerEquipment.Equip(playerInventory.GetFirstItemContainerByID(value),false);
+                playerEquipment.Equip(playerInventory.GetFirstItemContainerByID(itemID),false);
             }
         }
     }
@@ -548,22 +548,22 @@ public class ProgressManager : MonoBehaviour
         // Get exact Inventory
         for (int i = 0; i < inventory.maxSlots; i++)
         {
-            int value = LoadInt(key + i + "_id");
+            int itemID = LoadInt(key + i + "_id");
             int amount = LoadInt(key + i + "_x");
-            int dur = LoadInt(key + i + "_dur");
+            int durability = LoadInt(key + i + "_dur");
             // Entity inventories use realm- and scene-scoped keys, so the values read above are
             // replaced.
             if (fromScene)
             {
-                 value = LoadIntFromScene(key + i + "_id");
+                 itemID = LoadIntFromScene(key + i + "_id");
                  amount = LoadIntFromScene(key + i + "_x");
-                 dur = LoadIntFromScene(key + i + "_dur");
+                 durability = LoadIntFromScene(key + i + "_dur");
             }
-            if (value != 0)
+            if (itemID != 0)
             {
-                inventory.itemList[i].itemID = value;
+                inventory.itemList[i].itemID = itemID;
                 inventory.itemList[i].quantity = amount;
-                inventory.itemList[i].durability = dur;
+                inventory.itemList[i].durability = durability;
             }
         }
     }

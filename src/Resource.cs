@@ -263,11 +263,11 @@ public class Resource : MonoBehaviour
         }
 
         // Non-players keep -5, which cuts their hits by five.
-        float equable = -5;
+        float skillStrength = -5;
         if (actionTaker.GetComponent<Player>() != null) {
             Skill skill = playerStats.GetSkillByName(skillName);
-            equable = skill.level;
-            equable = Random.Range(equable / 3, equable);
+            skillStrength = skill.level;
+            skillStrength = Random.Range(skillStrength / 3, skillStrength);
         }
 
         PlayerEquipment equipment = actionTaker.GetComponent<PlayerEquipment>();
@@ -282,10 +282,10 @@ public class Resource : MonoBehaviour
         // one durability while health lasts.
         resourceEquippingStrength = Random.Range(resourceEquippingStrength / 1.5f, resourceEquippingStrength);
 
-        int num1 = Mathf.RoundToInt(resourceEquippingStrength);
-        int num2 = Mathf.RoundToInt(equable);
+        int toolHits = Mathf.RoundToInt(resourceEquippingStrength);
+        int skillHits = Mathf.RoundToInt(skillStrength);
 
-        for (int i = 0, hitCount = num1 + num2; i < hitCount; i++) {
+        for (int i = 0, hitCount = toolHits + skillHits; i < hitCount; i++) {
             if (health > 0) {
                 health--;
                 equipment.DecreaseDurabilityOf(itemContainer, 1);

@@ -14,11 +14,10 @@ public class Spawnable : MonoBehaviour
     {
         if(spawnSource != null)
         {
-            SpawnPoint thisSource = spawnSource;
             // Sources with repeat off are never restarted.
-            if (thisSource.repeat)
+            if (spawnSource.repeat)
             {
-                thisSource.timerActivated = true;
+                spawnSource.timerActivated = true;
             }
         }
     }
@@ -26,16 +25,16 @@ public class Spawnable : MonoBehaviour
     public void Start()
     {
         // The fade runs only once, when the object starts.
-        if(fadeIn) MakeInvisble();
+        if(fadeIn) MakeInvisible();
     }
 
-    private void MakeInvisble()
+    private void MakeInvisible()
     {
         // This function is called when the object is spawned
         // Sprite renderers are not visible until fade of alpha value is done
-        SpriteRenderer[] matsToFade = GetComponentsInChildren<SpriteRenderer>();
+        SpriteRenderer[] renderersToFade = GetComponentsInChildren<SpriteRenderer>();
 
-        foreach(SpriteRenderer renderer in matsToFade)
+        foreach(SpriteRenderer renderer in renderersToFade)
         {
             // Reading renderer.material gives each renderer its own material copy, so the fade
             // affects only this object.

@@ -13,7 +13,7 @@ public class StartItems : MonoBehaviour {
         {
             return;
         }
-        StartCoroutine(GetStuff());
+        StartCoroutine(GrantStartExperience());
     }
 
     // Update is called once per frame
@@ -25,11 +25,10 @@ public class StartItems : MonoBehaviour {
     /// Waits one second, then grants 10000 experience each to Attack, Woodcutting and Mining. Needs
     /// a Stats component on the same object.
     /// </summary>
-    IEnumerator GetStuff()
+    IEnumerator GrantStartExperience()
     {
         yield return new WaitForSeconds(1);
 
-        Inventory inv = GetComponent<Inventory>();
         Stats stats = GetComponent<Stats>();
 
         stats.Attack.IncreaseExperience(10000);
