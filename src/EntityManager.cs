@@ -54,22 +54,22 @@ public class EntityManager : MonoBehaviour
     /// </summary>
     public static GameObject InstantiateEntityGameObjectFromID(int id)
     {
-        UnityEngine.Object[] entityGameObjects = Resources.LoadAll("Prefabs/Entities");
+        UnityEngine.Object[] entityPrefabs = Resources.LoadAll("Prefabs/Entities");
 
-        for (int i = 0; i < entityGameObjects.Length; i++)
+        for (int i = 0; i < entityPrefabs.Length; i++)
         {
-            GameObject gameObject = Instantiate(entityGameObjects[i] as GameObject);
-            Entity entity = gameObject.GetComponent<Entity>();
+            GameObject entityObject = Instantiate(entityPrefabs[i] as GameObject);
+            Entity entity = entityObject.GetComponent<Entity>();
 
             if (entity != null)
             {
                 if (entity.identifier == id)
                 {
-                    return gameObject;
+                    return entityObject;
                 }
             }
 
-            Destroy(gameObject);
+            Destroy(entityObject);
         }
 
         Debug.LogError("Returned null entity.");

@@ -68,13 +68,13 @@ public class Inventory : MonoBehaviour
 
     public void InitializeInventory(GameObject player)
     {
-        StartCoroutine(AddItemsAfterSlotsAreInitalized(player));
+        StartCoroutine(AddItemsAfterSlotsAreInitialized(player));
     }
 
     /// <summary>
     /// Waits until the end of the frame so the slot panel exists before it is filled.
     /// </summary>
-    IEnumerator AddItemsAfterSlotsAreInitalized(GameObject player)
+    IEnumerator AddItemsAfterSlotsAreInitialized(GameObject player)
     {
         yield return new WaitForEndOfFrame();
 
@@ -303,7 +303,7 @@ public class Inventory : MonoBehaviour
         }
 
         // A temporary copy is created only to read its Item ID, then destroyed.
-        GameObject tempObject = Instantiate(itemObj) as GameObject;
+        GameObject tempObject = Instantiate(itemObj);
         AddItemByID(tempObject.GetComponent<Item>().ID, player);
         Destroy(tempObject);
     }
@@ -467,18 +467,18 @@ public class Inventory : MonoBehaviour
     {
         if (HasSpaceFor(item.itemID))
         {
-            int nDropped = item.quantity;
+            int amountTaken = item.quantity;
 
             int spaces = SpacesAvailableFor(item.itemID);
 
-            if(spaces < nDropped)
+            if(spaces < amountTaken)
             {
-                nDropped = spaces;
+                amountTaken = spaces;
             }
 
-            item.quantity -= nDropped;
+            item.quantity -= amountTaken;
             
-            ItemContainer tempItem = new ItemContainer(item.itemID, nDropped, item.durability);
+            ItemContainer tempItem = new ItemContainer(item.itemID, amountTaken, item.durability);
 
             AddItem(tempItem);
         }

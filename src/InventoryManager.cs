@@ -22,9 +22,7 @@ public class InventoryManager : MonoBehaviour {
 	IEnumerator AddInvCo(Inventory inv) {
 		// Until the frame ends, the inventory has no identifier and is absent from inventories.
 		yield return new WaitForEndOfFrame();
-		string newId = string.Empty;
-		newId = inv.gameObject.GetInstanceID().ToString();
-		inv.identifier = newId;
+		inv.identifier = inv.gameObject.GetInstanceID().ToString();
 		inventories.Add(inv);
 	}
 }

@@ -30,10 +30,10 @@ public class KeyPressManager : NetworkBehaviour {
 
 	void Cmd_printList()
 	{
-		var test = GameObject.Find("Syncronizer").GetComponent<Sync>().testList;
-		foreach (string list in test)
+		var testList = GameObject.Find("Syncronizer").GetComponent<Sync>().testList;
+		foreach (string entry in testList)
 		{
-            Debug.Log(list);
+            Debug.Log(entry);
 		}
 	}
 

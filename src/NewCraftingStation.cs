@@ -144,7 +144,7 @@ public class NewCraftingStation : MonoBehaviour {
                 UpdateRecipe(savedRecipe);
             });
             button.onClick.AddListener(delegate {
-                HighlightBtton(button);
+                HighlightButton(button);
             });
 
             // A recipe above the player's skill level shows its requirement, and its Button is
@@ -186,9 +186,9 @@ public class NewCraftingStation : MonoBehaviour {
                 catObject.transform.Find("Image").GetComponent<Image>().sprite = category.icon;
                 // counter is shared by every listener and would read its final value; this copy
                 // keeps each button's own index.
-                int lolBug = counter;
+                int categoryIndex = counter;
                 catObject.GetComponent<Button>().onClick.AddListener(delegate {
-                    SwitchFilterStatus(category, lolBug);
+                    SwitchFilterStatus(category, categoryIndex);
                     
                     });
 
@@ -197,23 +197,23 @@ public class NewCraftingStation : MonoBehaviour {
         }
     }
 
-    void SwitchFilterStatus(CraftingParent.CraftingCategory category, int btnIndez)
+    void SwitchFilterStatus(CraftingParent.CraftingCategory category, int buttonIndex)
     {
         // A disabled category is drawn at 0.35 alpha, and then the recipe buttons are rebuilt.
         category.enabled = !category.enabled;
         if (category.enabled)
         {
-            categoryGrid.GetChild(btnIndez).GetComponent<Image>().color = new Color(1, 1, 1, 1);
+            categoryGrid.GetChild(buttonIndex).GetComponent<Image>().color = new Color(1, 1, 1, 1);
         }
         else
         {
-            categoryGrid.GetChild(btnIndez).GetComponent<Image>().color = new Color(1, 1, 1, 0.35f);
+            categoryGrid.GetChild(buttonIndex).GetComponent<Image>().color = new Color(1, 1, 1, 0.35f);
         }
         ResetCraftElements();
         InstantiateCraftElements();
     }
 
-    void HighlightBtton(Button button)
+    void HighlightButton(Button button)
     {
         foreach (GameObject craftButton in buttonsStored)
         {
@@ -294,25 +294,25 @@ public class NewCraftingStation : MonoBehaviour {
         }
 
         GameObject player = Singleplayer.GetPlayer();
-        foreach (var Ingredient in targetRecipe.ingredientList)
+        foreach (var ingredient in targetRecipe.ingredientList)
         {
 
-            GameObject ingPanelTest = Instantiate(CSM.ingredient);
-            ingPanelTest.transform.SetParent(ingPanel);
-            string ingredientName = Ingredient.recipe.GetComponent<Item>().itemName;
-            int itemId = Ingredient.recipe.GetComponent<Item>().ID;
+            GameObject ingredientRow = Instantiate(CSM.ingredient);
+            ingredientRow.transform.SetParent(ingPanel);
+            string ingredientName = ingredient.recipe.GetComponent<Item>().itemName;
+            int itemId = ingredient.recipe.GetComponent<Item>().ID;
 
-            ingPanelTest.transform.Find("Image").GetComponent<Image>().sprite = Ingredient.recipe.GetComponent<Item>().GetItemImage().sprite;
-            ingPanelTest.transform.Find("Image").GetComponent<Image>().color = Ingredient.recipe.GetComponent<Item>().GetItemImage().color;
+            ingredientRow.transform.Find("Image").GetComponent<Image>().sprite = ingredient.recipe.GetComponent<Item>().GetItemImage().sprite;
+            ingredientRow.transform.Find("Image").GetComponent<Image>().color = ingredient.recipe.GetComponent<Item>().GetItemImage().color;
             int inventoryAmount = player.GetComponent<Inventory>().GetAmountOfItem(itemId);
             // Per craft times amount, for example 3 per craft with amount 4 shows "held/12", in
             // red if fewer are held.
-            int requiredAmount = Ingredient.amount * amount;
-            ingPanelTest.transform.Find("Text").GetComponent<Text>().text = inventoryAmount + "/" + requiredAmount;
-            ingPanelTest.transform.Find("ItemNameText").GetComponent<Text>().text = ingredientName;
+            int requiredAmount = ingredient.amount * amount;
+            ingredientRow.transform.Find("Text").GetComponent<Text>().text = inventoryAmount + "/" + requiredAmount;
+            ingredientRow.transform.Find("ItemNameText").GetComponent<Text>().text = ingredientName;
             if (inventoryAmount < requiredAmount)
             {
-                ingPanelTest.transform.Find("Text").GetComponent<Text>().color = Color.red;
+                ingredientRow.transform.Find("Text").GetComponent<Text>().color = Color.red;
             }
         }
         resultText.text = targetRecipe.result.GetComponent<Item>().itemName;
@@ -372,13 +372,13 @@ public class NewCraftingStation : MonoBehaviour {
         {
             SoundManager.PlaySound(craftAudio);
 
-            // Removes Ingredient.amount once per unit of amount, a total of Ingredient.amount *
+            // Removes ingredient.amount once per unit of amount, a total of ingredient.amount *
             // amount, the same total MeetRequirements checked.
-            foreach (var Ingredient in currentRecipe.ingredientList)
+            foreach (var ingredient in currentRecipe.ingredientList)
             {
                 for (int i = 0; i < amount; i++)
                 {
-                    playerInventory.RemoveItemByID(Ingredient.recipe.GetComponent<Item>().ID, Ingredient.amount);
+                    playerInventory.RemoveItemByID(ingredient.recipe.GetComponent<Item>().ID, ingredient.amount);
                 }
             }
 
@@ -404,9 +404,9 @@ public class NewCraftingStation : MonoBehaviour {
     /// </summary>
     protected bool MeetRequirements(Inventory inv)
     {
-        foreach (var Ingredient in currentRecipe.ingredientList)
+        foreach (var ingredient in currentRecipe.ingredientList)
         {
-            if (!inv.HasAmountOfItem(Ingredient.recipe.GetComponent<Item>().ID, Ingredient.amount * amount))
+            if (!inv.HasAmountOfItem(ingredient.recipe.GetComponent<Item>().ID, ingredient.amount * amount))
             {
                 return false;
             }

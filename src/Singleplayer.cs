@@ -23,7 +23,7 @@ public class Singleplayer : MonoBehaviour
     public void InitializePlayer()
     {
         // The references are static, so a second Singleplayer would replace them for every caller.
-        playerInstance = GameObject.Instantiate(playerPrefab, World.GetTransform()) as GameObject;
+        playerInstance = GameObject.Instantiate(playerPrefab, World.GetTransform());
         playerInstance.name = "Local player";
         playerActor = playerInstance.GetComponent<Actor>(); // Set the playerActor to be the player actor
     }

@@ -38,12 +38,12 @@ public class Skill
     }
     // The variable amount defines by how much the experience will increase
     // This will happen when the skill gets used, e.g. using forestry to cut a tree or attack
-    public void IncreaseExperience(int inc)
+    public void IncreaseExperience(int amount)
     {
         // Zero or negative amounts are ignored completely, and OnGainExp is not raised for them.
-        if(inc > 0)
+        if(amount > 0)
         {
-            this.experience += inc;
+            this.experience += amount;
 
             // Check if any delegates are available
             if(OnGainExp != null) OnGainExp(); // Will call e.g. xptext script to show you gained exp
@@ -52,12 +52,11 @@ public class Skill
             // experience without ever levelling here.
             if (owner.tag == "Player")
             {
-                UIManager uiManager = GameObject.Find("GAME_SCRIPTS").GetComponent<UIManager>();
-                // When a level is gained, the "+inc" process line is skipped, because
+                // When a level is gained, the "+amount" process line is skipped, because
                 // LevelUpEffects posts "LEVEL UP" instead.
                 if (!CheckForAdvancement())
                 {
-                    GameObject.Find("GAME_SCRIPTS").GetComponent<StatsManager>().UpdateProcess(this, "+" + inc);
+                    GameObject.Find("GAME_SCRIPTS").GetComponent<StatsManager>().UpdateProcess(this, "+" + amount);
                 }
             }
         }
@@ -133,9 +132,9 @@ public class Skill
         this.longDescription += text + "\n";
     }
     // Used for setting experience during load or level overrides
-    public void SetExperience(int v)
+    public void SetExperience(int experience)
     {
-        this.experience = v;
+        this.experience = experience;
 
         // If experience is set externally
         // Check if the target experience is bigger than the current level would give more levels

@@ -22,8 +22,8 @@ public class SlotPanel : MonoBehaviour
     public void ClearPanel()
     {
         // Destroy is deferred to the end of the frame, while the list is emptied at once.
-        int i = slots.Count;
-        for(int j = 0; j < i; j++)
+        int slotCount = slots.Count;
+        for(int j = 0; j < slotCount; j++)
         {
             Debug.Log("Destroying " + slots[j]);
             Destroy(slots[j]);
@@ -70,8 +70,8 @@ public class SlotPanel : MonoBehaviour
         slots.Clear();
 
         // Destroy is deferred, so childCount and the child indices stay stable during this loop.
-        int i = this.transform.childCount;
-        for (int j = 0; j < i; j++)
+        int childCount = this.transform.childCount;
+        for (int j = 0; j < childCount; j++)
         {
             Destroy(this.transform.GetChild(j).gameObject);
         }

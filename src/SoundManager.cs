@@ -162,21 +162,21 @@ public class SoundManager : MonoBehaviour
     }
 
     /// <summary>
-    /// The falloff uses Vector2.Distance, so z is ignored. The scale is volumeO - distance / (25 /
-    /// cutOffRate). For example, with volumeO 1, cutOffRate 1 and distance 10, the scale is 1 - 0.4
+    /// The falloff uses Vector2.Distance, so z is ignored. The scale is baseVolume - distance / (25 /
+    /// cutOffRate). For example, with baseVolume 1, cutOffRate 1 and distance 10, the scale is 1 - 0.4
     /// = 0.6, and the sound is silent from 25 units. With cutOffRate 2 it is silent from 50.
-    /// PlayOneShot multiplies this scale by source5.volume, which is also volumeO. A cutOffRate of
+    /// PlayOneShot multiplies this scale by source5.volume, which is also baseVolume. A cutOffRate of
     /// 0 divides to infinity and gives no falloff.
     /// </summary>
-    public static void Play3DSound(AudioClip audioClip, GameObject source, int cutOffRate, float volumeO)
+    public static void Play3DSound(AudioClip audioClip, GameObject source, int cutOffRate, float baseVolume)
     {
-        source5.volume = volumeO;
+        source5.volume = baseVolume;
 
         float volume = source5.volume; // 1 is the max usable value
 
         // Based on how far the player is from the sound source
-        float step = Vector2.Distance(source.transform.position, Singleplayer.GetPlayer().transform.position);
-        volume -= step / (25f / cutOffRate); // increase cutOffRate to play from a further distance
+        float distance = Vector2.Distance(source.transform.position, Singleplayer.GetPlayer().transform.position);
+        volume -= distance / (25f / cutOffRate); // increase cutOffRate to play from a further distance
 
         if (volume > 0)
         {

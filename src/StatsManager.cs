@@ -76,7 +76,7 @@ public class StatsManager : MonoBehaviour
         {
             // The path must match the scene hierarchy exactly or Find returns null and the next
             // lines throw.
-            GameObject statsPanel = GameObject.Find("Canvas/Inventory Panel/StatsPanel/Stats Panel").gameObject;
+            GameObject statsPanel = GameObject.Find("Canvas/Inventory Panel/StatsPanel/Stats Panel");
             GameObject skillDisplayStats = Instantiate(skillDisplayObject);
             // The tile is named after the skill because UpdateStatLevel and UpdateSkillInfo find
             // it by that name.
@@ -105,10 +105,10 @@ public class StatsManager : MonoBehaviour
     /// </summary>
     public void UpdateStatLevel(Skill skill, int level)
     {
-        foreach (GameObject skillUIElements in skillUIList) {
-            if (skillUIElements.name == skill.GetTitle())
+        foreach (GameObject skillUIElement in skillUIList) {
+            if (skillUIElement.name == skill.GetTitle())
             {
-                skillUIElements.transform.Find("Text").GetComponent<UnityEngine.UI.Text>().text = level.ToString();
+                skillUIElement.transform.Find("Text").GetComponent<UnityEngine.UI.Text>().text = level.ToString();
             }
         }
     }
@@ -117,7 +117,7 @@ public class StatsManager : MonoBehaviour
     /// Fills in the shared skillProgress template, then spawns a copy of it as the popup, so each
     /// call adds one popup.
     /// </summary>
-    public void UpdateProcess(Skill skill, string inc)
+    public void UpdateProcess(Skill skill, string popupText)
     {
         GameObject processUI = GameObject.Find("GAME_SCRIPTS").GetComponent<UIManager>().skillProgress;
 
@@ -125,14 +125,14 @@ public class StatsManager : MonoBehaviour
         Transform canvas = GameObject.Find("Canvas").transform;
 
         processUI.GetComponent<UnityEngine.UI.Image>().sprite = Resources.Load<Sprite>("Sprites/Skills/" + skill.GetTitle());
-        processUI.transform.Find("Text").GetComponent<UnityEngine.UI.Text>().text = inc;
+        processUI.transform.Find("Text").GetComponent<UnityEngine.UI.Text>().text = popupText;
 
         processUI.transform.position = processAnchor.position;
 
 
         // The copy takes the sprite, text and position set just above, so those must be set before
         // this line.
-        GameObject temp = Instantiate(processUI, canvas);
+        Instantiate(processUI, canvas);
 
         UpdateSkillInfo(skill);
 
@@ -140,11 +140,11 @@ public class StatsManager : MonoBehaviour
 
     public void UpdateSkillInfo(Skill skill)
     {
-        foreach (GameObject skillUIElements in skillUIList)
+        foreach (GameObject skillUIElement in skillUIList)
         {
-            if (skillUIElements.name == skill.GetTitle())
+            if (skillUIElement.name == skill.GetTitle())
             {
-                skillUIElements.transform.Find("EXPTEXT").GetComponent<UnityEngine.UI.Text>().text = skill.GetExp() + "/" + LevelRequirements[skill.GetLevel()+1];
+                skillUIElement.transform.Find("EXPTEXT").GetComponent<UnityEngine.UI.Text>().text = skill.GetExp() + "/" + LevelRequirements[skill.GetLevel()+1];
             }
         }
 
@@ -158,12 +158,12 @@ public class StatsManager : MonoBehaviour
     /// </summary>
     private void GenerateLevelRequirements()
     {
-        int offset = 80;
+        int requirement = 80;
         for(int i = 2; i <= 102; i++)
         {
-            LevelRequirements.Add(i, offset);
+            LevelRequirements.Add(i, requirement);
 
-            offset = (int)System.Math.Min(offset * 1.20 + 80, int.MaxValue);
+            requirement = (int)System.Math.Min(requirement * 1.20 + 80, int.MaxValue);
 
         }
     }
@@ -344,16 +344,16 @@ public class StatsManager : MonoBehaviour
     {
         List<string> unlocks = new List<string>();
 
-        Object[] unusedAssets = Resources.LoadAll("Prefabs/" + resourceFolder);
-        for (int i = 0; i < unusedAssets.Length; i++)
+        Object[] resourcePrefabs = Resources.LoadAll("Prefabs/" + resourceFolder);
+        for (int i = 0; i < resourcePrefabs.Length; i++)
         {
-            GameObject bj = Instantiate(unusedAssets[i] as GameObject);
-            if (bj.GetComponent<Resource>().levelRequirement == level)
+            GameObject resourceObject = Instantiate(resourcePrefabs[i] as GameObject);
+            if (resourceObject.GetComponent<Resource>().levelRequirement == level)
             {
-                unlocks.Add(bj.GetComponent<Interactable>().title);
+                unlocks.Add(resourceObject.GetComponent<Interactable>().title);
             }
             // Destroy takes effect at the end of the frame, so the copies exist until then.
-            Destroy(bj);
+            Destroy(resourceObject);
         }
 
         return unlocks;

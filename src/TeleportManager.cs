@@ -19,14 +19,14 @@ public class TeleportManager : MonoBehaviour
 
     public DateTime timeStamp;
 
-    SceneSwitcherManager SSM;
+    SceneSwitcherManager sceneSwitcher;
 
 
     // Use this for initialization
     void Start()
     {
         // Cached for TriggerTeleport; TeleportDelay looks the manager up again instead.
-        SSM = GameObject.FindObjectOfType<SceneSwitcherManager>();
+        sceneSwitcher = GameObject.FindObjectOfType<SceneSwitcherManager>();
     }
 
     // Update is called once per frame
@@ -75,7 +75,7 @@ public class TeleportManager : MonoBehaviour
     {
         GameObject player = Singleplayer.GetPlayer();
         player.GetComponent<Living>().Teleport(GameObject.Find("HOME").transform.position);
-        SSM.TeleportBlackActivate();
+        sceneSwitcher.TeleportBlackActivate();
     }
 
 

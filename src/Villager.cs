@@ -24,22 +24,22 @@ public class Villager : MonoBehaviour
 		searcher = GetComponent<Searcher>();
 		playerEquipment = GetComponent<PlayerEquipment>();
 		inventory = GetComponent<Inventory>();
-		StartCoroutine(SearchForCarrot());
+		StartCoroutine(ChooseNextTask());
     }
 
     void Update()
     {
     }
 
-	IEnumerator SearchForCarrot()
+	IEnumerator ChooseNextTask()
 	{
 		// Integer arguments return an int, so the delay is a whole number from 5 to 9 seconds.
-		float randomFloat = Random.Range(5, 10);
-		yield return new WaitForSeconds(randomFloat);
+		float delaySeconds = Random.Range(5, 10);
+		yield return new WaitForSeconds(delaySeconds);
 		// Below half health, e.g. under 50 of 100, eating takes priority this round.
 		if (health.currentHealth < health.maxHealth / 2)
 		{
-			StartCoroutine(SearchForCarrot());
+			StartCoroutine(ChooseNextTask());
 			IWantToEatMushroom();
 			yield break;
 		}
@@ -54,7 +54,7 @@ public class Villager : MonoBehaviour
 		{
 			searcher.AttemptInteractClosestInteractable(mushroom);
 		}
-		StartCoroutine(SearchForCarrot());
+		StartCoroutine(ChooseNextTask());
 	}
 
 	void IWantToEatMushroom()
