@@ -77,7 +77,7 @@ public class CombatEntity : MonoBehaviour
     /// <summary>
     /// Makes that target fight this one back (through its IAttackable; the player does not).
     /// </summary>
-    public void TriggerAgression(Transform target)
+    public void TriggerAggression(Transform target)
     {
         IAttackable other = target.GetComponent<IAttackable>();
         if (other != null)
@@ -275,7 +275,7 @@ public class CombatEntity : MonoBehaviour
 
         if (Alive(foe))
         {
-            TriggerAgression(foe);
+            TriggerAggression(foe);
         }
     }
 

@@ -39,17 +39,17 @@ public class Fireplace : NewCraftingStation
     {
         fuel = fuel - amount;
 
-        Color color = flame.GetComponent<SpriteRenderer>().color;
-        Color color2 = sticks.GetComponent<SpriteRenderer>().color;
+        Color flameColor = flame.GetComponent<SpriteRenderer>().color;
+        Color sticksColor = sticks.GetComponent<SpriteRenderer>().color;
 
         // Alpha follows the fuel ratio; 40 fuel out of 100 gives 0.4.
-        float newAlpah = fuel / startFuel;
-        color = new Color(color.r, color.g, color.b, newAlpah);
+        float newAlpha = fuel / startFuel;
+        flameColor = new Color(flameColor.r, flameColor.g, flameColor.b, newAlpha);
         // The sticks darken by 0.04 on every change, refuelling included.
-        color2 = new Color(color2.r - 0.04f, color2.g - 0.04f, color2.b - 0.04f);
+        sticksColor = new Color(sticksColor.r - 0.04f, sticksColor.g - 0.04f, sticksColor.b - 0.04f);
 
-        flame.GetComponent<SpriteRenderer>().color = color;
-        sticks.GetComponent<SpriteRenderer>().color = color2;
+        flame.GetComponent<SpriteRenderer>().color = flameColor;
+        sticks.GetComponent<SpriteRenderer>().color = sticksColor;
 
         // BurnFuel keeps running, so goingOut lets only the first tick below 1 start DestroyDelay.
         if (fuel < 1 && !goingOut)
@@ -144,7 +144,7 @@ public class Fireplace : NewCraftingStation
         int minValue = cookingLvl * 2;
         int maxValue = 100 + (cookingLvl * 10);
         // At level 10 and recipe level 5 the roll range is 20 to 199 against 100.
-        int maxValue2 = 40 + (currentRecipe.requirementLevel * 12);
+        int passThreshold = 40 + (currentRecipe.requirementLevel * 12);
         Debug.Log("Amount..." + amount);
         int attempts = amount;
         int successes = 0;
@@ -161,7 +161,7 @@ public class Fireplace : NewCraftingStation
                 successAnyway = false;
                 return;
             }
-            if (roll > maxValue2)
+            if (roll > passThreshold)
             {
                 Debug.Log("Crafting recipe");
                 successes += 1;

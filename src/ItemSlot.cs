@@ -80,7 +80,6 @@ public class ItemSlot : MonoBehaviour, IPointerEnterHandler, IDropHandler, IPoin
         // directly.
         if (Input.GetMouseButtonDown(1) && isOver)
         {
-            Item item = ItemManager.GetItemByID(itemContainer.itemID);
             MenuAction(playerActor, false);
         }
         if (Input.GetMouseButtonUp(0) && isOver && !player.GetComponent<PlayerInput>().ignoreLeftClick)
@@ -88,7 +87,6 @@ public class ItemSlot : MonoBehaviour, IPointerEnterHandler, IDropHandler, IPoin
             // A left release that ends a drag must not also trigger the default action.
             if (itemBeingDragged == null)
             {
-                Item item = ItemManager.GetItemByID(itemContainer.itemID);
                 MenuAction(playerActor, true);
             }
         }
@@ -456,19 +454,19 @@ public class ItemSlot : MonoBehaviour, IPointerEnterHandler, IDropHandler, IPoin
         }
 
         Inventory inventory = slotPanel.inventory;
-        ItemSlot itemSlotScript = itemBeingDragged.GetComponent<ItemSlot>();
-        ItemContainer thisContainer = itemSlotScript.itemContainer;
-        int imageID = itemSlotScript.GetItemID();
-        Inventory otherInventory = itemSlotScript.slotPanel.inventory;
+        ItemSlot draggedSlot = itemBeingDragged.GetComponent<ItemSlot>();
+        ItemContainer draggedContainer = draggedSlot.itemContainer;
+        int draggedItemID = draggedSlot.GetItemID();
+        Inventory draggedInventory = draggedSlot.slotPanel.inventory;
 
         if (HasItem())
         {
             // Same item ID merges the stacks; a different item crafts the dragged item with this
             // one.
-            if (imageID == GetItemID())
+            if (draggedItemID == GetItemID())
             {
                 // Combine item slots
-                CombineItemSlots(itemSlotScript);
+                CombineItemSlots(draggedSlot);
                 playerActor.ResetUsingItem();
 
                 StartCoroutine(MakeItemBeingDraggedNullAfterOneFrame());
@@ -487,22 +485,22 @@ public class ItemSlot : MonoBehaviour, IPointerEnterHandler, IDropHandler, IPoin
         {
             // Between inventories the values are copied and the source is emptied. Within one
             // inventory the panel also refreshes its containers and the source image is reset.
-            if (otherInventory != inventory)
+            if (draggedInventory != inventory)
             {
-                ApplyContainerValues(thisContainer);
-                itemSlotScript.Empty();
+                ApplyContainerValues(draggedContainer);
+                draggedSlot.Empty();
                 playerActor.ResetUsingItem();
             }
             else
             {
-                itemContainer.itemID = thisContainer.itemID;
-                itemContainer.quantity = thisContainer.quantity;
-                itemContainer.durability = thisContainer.durability;
+                itemContainer.itemID = draggedContainer.itemID;
+                itemContainer.quantity = draggedContainer.quantity;
+                itemContainer.durability = draggedContainer.durability;
                 
-                itemSlotScript.Empty();
+                draggedSlot.Empty();
                 slotPanel.UpdateItemContainers();
                 playerActor.ResetUsingItem();
-                itemSlotScript.ResetImagePosition();
+                draggedSlot.ResetImagePosition();
             }
 
             StartCoroutine(MakeItemBeingDraggedNullAfterOneFrame());
@@ -695,10 +693,10 @@ public class ItemSlot : MonoBehaviour, IPointerEnterHandler, IDropHandler, IPoin
             // Unequip
             Equipment eItem = item.GetComponent<Equipment>();
             PlayerEquipment peScript = actionTaker.GetComponent<PlayerEquipment>();
-            ItemContainer itemContainer = peScript.GetEquippingItemContainer(eItem.equipmentType);
-            if (itemContainer == this.itemContainer)
+            ItemContainer equippedContainer = peScript.GetEquippingItemContainer(eItem.equipmentType);
+            if (equippedContainer == this.itemContainer)
             {
-                if (itemContainer != null)
+                if (equippedContainer != null)
                 {
                     Action action = new Action("Unequip", new Action.Method(eItem.Unequip), 100);
                     action.SetDirect(true);
@@ -909,12 +907,12 @@ public class ItemSlot : MonoBehaviour, IPointerEnterHandler, IDropHandler, IPoin
         Action action = new Action("Craft", new Action.Method(thisItem.Craft), 25);
         action.SetDirect(true);
 
-        string thisItemName = ItemManager.GetItemNameByID(actionTaker.GetUsingItem());
+        string usingItemName = ItemManager.GetItemNameByID(actionTaker.GetUsingItem());
         PlayerInput pInput = actionTaker.GetComponent<PlayerInput>();
 
         inventoryActionsToShow.Add(
             pInput.MakeMenuItem(
-                gameObject, action, thisItemName + " ->", thisItem.itemName, Color.yellow, Color.yellow
+                gameObject, action, usingItemName + " ->", thisItem.itemName, Color.yellow, Color.yellow
             )
         );
     }

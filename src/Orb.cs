@@ -85,7 +85,7 @@ public class Orb : MonoBehaviour{
 
 			
 
-			caster.GetComponent<CombatEntity>().TriggerAgression(this.target);
+			caster.GetComponent<CombatEntity>().TriggerAggression(this.target);
 			StartCoroutine(Explode());
 
 			if(total > 0){
@@ -102,7 +102,7 @@ public class Orb : MonoBehaviour{
 						if(hit.GetComponent<Enemy>() != null && hit.gameObject != hitTarget){
 							// Each other enemy within radius 5 takes two less than the main hit.
 							hit.GetComponent<Health>().TakeDamage(total - 2);
-							caster.GetComponent<CombatEntity>().TriggerAgression(hit.gameObject.transform);
+							caster.GetComponent<CombatEntity>().TriggerAggression(hit.gameObject.transform);
 							if(stats != null){
 								// Splash experience is scaled by the main target's combat level,
 								// not the splashed enemy's.

@@ -7,7 +7,7 @@ public class PositionSorting : MonoBehaviour {
 	public bool rotateOnPerspective;
 	SpriteRenderer renderer;
 
-	int[] playerPartOffets;
+	int[] partBaseOrders;
 
 	SpriteRenderer[] children;
 	
@@ -34,11 +34,11 @@ public class PositionSorting : MonoBehaviour {
 
 	void InitiateBodyPartsSortingOrder () {
 		// Holds at most 60 child renderers; more would overflow the array.
-		playerPartOffets = new int[60];
+		partBaseOrders = new int[60];
 
 		int i = 0;
 		foreach(SpriteRenderer bodyPart in GetComponentsInChildren<SpriteRenderer>()) {
-			playerPartOffets[i] = bodyPart.sortingOrder;
+			partBaseOrders[i] = bodyPart.sortingOrder;
 			i += 1;
 		}
 	}
@@ -51,22 +51,22 @@ public class PositionSorting : MonoBehaviour {
 		
 		updating = true;
 
-		if(playerPartOffets != null) {
+		if(partBaseOrders != null) {
 			int i = 0;
 			foreach(SpriteRenderer part in children)
 			{
 				// Lower y draws on top: y = 2.5 gives -250 plus the part's own starting order and
 				// the offset.
 				part.sortingOrder = (int)(transform.position.y * -100)
-					+ playerPartOffets[i] + offset;
+					+ partBaseOrders[i] + offset;
 				i += 1;
 			}
 		}
 
-		StartCoroutine(UpdateNull());
+		StartCoroutine(ReleaseUpdatingAfterDelay());
 	}
 
-	private IEnumerator UpdateNull()
+	private IEnumerator ReleaseUpdatingAfterDelay()
 	{
 		yield return new WaitForSeconds(0.1f);
 		updating = false;

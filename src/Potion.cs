@@ -33,18 +33,18 @@ public class Potion : MonoBehaviour {
 	{
 		EffectAbilities effectAbilities = actor.GetComponent<EffectAbilities>();
 
-		bool worked = false;
+		bool alreadyActive = false;
 		// A potion whose effect is already active is refused with a warning, not used.
 		foreach (EffectAbilities.ActiveEffect activeEffect in effectAbilities.activeEffects)
 		{
 			if (activeEffect.effect == effectScript)
 			{
-				worked = true;
+				alreadyActive = true;
 				break;
 			}
 		}
 
-		if (worked)
+		if (alreadyActive)
 			ShowAlreadyHaveEffectWarning ();
 		else
 			this.Consume (actor);

@@ -153,13 +153,13 @@ public class QuestManager : MonoBehaviour {
         return false;
     }
 
-    public bool HasCompletedTask(string questTask)
+    public bool HasCompletedTask(string unlockId)
     {
         foreach (Quest quest in actualQuestList)
         {
             foreach (QuestTask questTaskInList in quest.questTasks)
             {
-                if (questTask == questTaskInList.unlockId)
+                if (unlockId == questTaskInList.unlockId)
                     return questTaskInList.complete;
             }
         }
@@ -206,7 +206,7 @@ public class QuestManager : MonoBehaviour {
     /// Waits a frame before checking again, so a chain of met tasks unlocks one per frame, each
     /// with its own sound and chat line.
     /// </summary>
-    private IEnumerator RecheckThing(Quest quest)
+    private IEnumerator RecheckNextFrame(Quest quest)
     {
         yield return new WaitForEndOfFrame();
         CheckForAdvancement(quest);
@@ -235,7 +235,7 @@ public class QuestManager : MonoBehaviour {
             bool completedTask = IsTaskComplete(currentTask);
             if (completedTask) {
                 UnlockTask(currentTask, quest, index);
-                StartCoroutine(RecheckThing(quest));
+                StartCoroutine(RecheckNextFrame(quest));
             }
             else if (index == 1 && quest.defaultRed) {
                 Debug.Log("The quest shalt be red! index: " + index + " defaultred: " + quest.defaultRed);
@@ -253,8 +253,8 @@ public class QuestManager : MonoBehaviour {
         if (allFinished && !quest.finished) {
             GameObject api = GameObject.Find("API");
             if (api != null) {
-                API API = api.GetComponent<API>();
-                StartCoroutine(API.UnlockMedal(quest.title));
+                API apiScript = api.GetComponent<API>();
+                StartCoroutine(apiScript.UnlockMedal(quest.title));
             }
 
             quest.button.transform.Find("Updated").GetComponent<Text>().text = string.Empty;

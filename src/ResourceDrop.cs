@@ -19,9 +19,9 @@ public class ResourceDrop : MonoBehaviour
             ResourceItem item = items[i];
             // The int overload gives 0..99, so chance 100 always passes and chance 30 passes 30%
             // of rolls.
-            float val = Random.Range(0, 100);
+            float roll = Random.Range(0, 100);
 
-            if (val < item.chance) {
+            if (roll < item.chance) {
                 if (item.item.GetComponent<Item>().itemName != "Nothing") {
                     return item.item;
                 }
