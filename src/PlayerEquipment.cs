@@ -27,7 +27,7 @@ public class PlayerEquipment : MonoBehaviour
     living = GetComponent<Living>();
     stats = GetComponent<Stats>();
     // Cached once so DecreaseDurabilityOf can spot the stone club for the tutorial warning.
-    stoneClubID = ItemManager.GetItemByName("Stone club").GetComponent<Item>().ID;
+    stoneClubID = ItemManager.GetItemByName("Stone club").ID;
     tutorialManager = FindObjectOfType<TutorialManager>();
   }
 

@@ -64,24 +64,24 @@ public class Sync : NetworkBehaviour
         }
         else
         {
-            bool flag = false;
+            bool wroteDirtyBits = false;
             if ((base.syncVarDirtyBits & 1U) != 0U)
             {
-                if (!flag)
+                if (!wroteDirtyBits)
                 {
                     // The mask is written before the list so the reader knows whether the list
                     // follows.
                     writer.WritePackedUInt32(base.syncVarDirtyBits);
-                    flag = true;
+                    wroteDirtyBits = true;
                 }
                 SyncListString.WriteInstance(writer, testList);
             }
-            if (!flag)
+            if (!wroteDirtyBits)
             {
                 writer.WritePackedUInt32(base.syncVarDirtyBits);
             }
             // Returns true only when testList was marked dirty and written.
-            result = flag;
+            result = wroteDirtyBits;
         }
         return result;
     }
@@ -96,8 +96,8 @@ public class Sync : NetworkBehaviour
         {
             // Must read in the same order OnSerialize wrote: mask first, then the list if bit 1 is
             // set.
-            int num = (int)reader.ReadPackedUInt32();
-            if ((num & 1) != 0)
+            int dirtyBits = (int)reader.ReadPackedUInt32();
+            if ((dirtyBits & 1) != 0)
             {
                 SyncListString.ReadReference(reader, testList);
             }
